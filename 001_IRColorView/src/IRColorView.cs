@@ -1,0 +1,683 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using IRMeterLibrary;
+using System.Windows.Input;
+using System.Windows.Controls.Primitives;
+using System.Globalization;
+
+namespace IRColorView
+{
+    [TemplatePart(Name = "PART_Popup", Type = typeof(Popup))]
+    [TemplatePart(Name = "PART_Text", Type = typeof(TextBlock))]
+    public class IRColorView : Control
+    {
+        private Popup _popup;
+        private TextBlock _textBlock;
+        private float maxWidthH = 0;
+        /// <summary>
+        /// Share of the height above pandingButtom given to the plot; 1.0 uses all of it.
+        /// </summary>
+        private float drawWidth = 1.0f;
+        private int[,] colorList;
+        private int drawCount = 8;
+        private System.Drawing.Rectangle drawrRect = new System.Drawing.Rectangle();
+        private List<ColorTextObj> textlist = new List<ColorTextObj>();
+        public IrImageLibrary irlib;
+        private int pandingX = 2;
+        private int pandingButtom = 10;
+
+        private double drawspen;
+
+        private System.Windows.Media.SolidColorBrush textBrush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(0, 0, 0));
+        private System.Windows.Media.Pen paint = new System.Windows.Media.Pen(new SolidColorBrush(System.Windows.Media.Color.FromRgb(80, 82, 86)), 1.0);
+        private System.Drawing.SizeF buttomtextSize;
+        private List<ColorRect> colorRectlist = new List<ColorRect>();
+        private moustPosstype moustPt = moustPosstype.none;
+        private EqualTempObj selectEqobj = null;
+        private EqualTempObj moustDownEqobj = null;
+        private int rectLat = 5;
+        private double tempSp = 0;
+        private int moustDownX = 0;
+        private ColorRect RectTip = new ColorRect();
+        private ColorRect RectTemp = new ColorRect();
+        private int mouseX = 0;
+        private int mouseY = 0;
+        private Dictionary<string, int> irTempColorStatistics = new Dictionary<string, int>();
+        public delegate void IrEqualTempViewUpdataEventHandler(uint fileHandle, string fileName, EqualTempObj eobj);
+        public event IrEqualTempViewUpdataEventHandler onIrEqualTempUpdata;
+
+        int tempType;
+
+        private enum moustPosstype
+        {
+            none, left, right, middle
+        }
+
+        static IRColorView()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(IRColorView), new FrameworkPropertyMetadata(typeof(IRColorView)));
+        }
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            _popup = Template.FindName("PART_Popup", this) as Popup;
+            _textBlock = Template.FindName("PART_Text", this) as TextBlock;
+        }
+     
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+
+            // Until a histogram exists, buttomtextSize stays zero, so the plot reaches the bottom
+            // of the control.
+            if (irlib != null && irlib.ColorStatisticsMaxNumber > 0)
+            {
+                string rectMaxTempstr = IR_Tools.TempToString(irlib.RectMaxTemp, tempType);
+                buttomtextSize = MeasureTextWidth(rectMaxTempstr, this.FontSize, "Arial");
+            }
+
+            int w = (int)arrangeBounds.Width;
+            int h = (int)((arrangeBounds.Height - pandingButtom) * drawWidth);
+
+            drawrRect.X = (int)(0);
+            // Leaves room below the plot for the temperature labels. Height 110 and label height
+            // 16 give h = 100, Y = -6 and Bottom = 94. X goes back to 0 on every arrange, and
+            // updatacolor sets the left margin again.
+            drawrRect.Y = (int)arrangeBounds.Height - h - (int)buttomtextSize.Height;
+            drawrRect.Width = (int)w;
+            drawrRect.Height = h;
+
+            // Bands are rebuilt on every arrange, so a resize lays them out again.
+            if (irlib != null && irlib.ColorStatisticsMaxNumber > 0)
+                updatacolor();
+            return base.ArrangeOverride(arrangeBounds);
+
+        }
+
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            base.OnRender(drawingContext);
+            // Aliased edges keep the 5 px bars and 1 px axis lines on whole pixels instead of
+            // blurring them.
+            this.SetValue(RenderOptions.EdgeModeProperty, EdgeMode.Aliased);
+            DrawingContext dc = drawingContext;
+            dc.DrawRectangle(this.Background, new System.Windows.Media.Pen(this.BorderBrush, (double)this.BorderThickness.Left), new Rect(new System.Windows.Size(this.ActualWidth, this.ActualHeight)));
+
+            if (irlib != null && irlib.ColorStatisticsMaxNumber > 0)
+            {
+                FormattedText formattedText;
+                foreach (ColorTextObj c in textlist)
+                {
+                    formattedText = new FormattedText(c.Text, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, new Typeface("Arial"), this.FontSize, this.Foreground);
+                    dc.DrawText(formattedText, c.point);
+                }
+                paint.Brush = this.Foreground;
+                // The axes sit 2 px left of the plot. The horizontal one ends where the maximum
+                // temperature label begins.
+                dc.DrawLine(paint, new Point(drawrRect.X - 2, drawrRect.Y + pandingButtom), new Point(drawrRect.X - 2, drawrRect.Bottom));
+                dc.DrawLine(paint, new Point(drawrRect.X - 2, drawrRect.Bottom), new Point(drawrRect.Right - buttomtextSize.Width, drawrRect.Bottom));
+                foreach (ColorRect cb in colorRectlist)
+                {
+                    dc.DrawRectangle(new System.Windows.Media.SolidColorBrush(cb.IrColor), paint, cb.IrColorRect);
+                }
+            }
+
+          
+
+            if (irlib != null)
+            {
+                for (int i = 0; i < irlib.EqualTempObjCount; i++)
+                {
+                    EqualTempObj cib = irlib.GetEqualTempObj(i);
+                    if (cib.Enable)
+                    {
+                        // Shading always spans from the control's top to the plot's bottom edge;
+                        // only the horizontal extent depends on the mode.
+                        Rect ckrc = new Rect();
+                        ckrc.Y = 0;
+                        ckrc.Height = drawrRect.Bottom;
+                        switch (cib.Mode)
+                        {
+                            // lestEqual shades from Temp1 to where the maximum temperature label
+                            // begins.
+                            case EqualTempObj.EqualMode.lestEqual://小于等于
+                                ckrc.Width = (drawrRect.Width - tempSp * (cib.Temp1 - irlib.RectMinTemp) - buttomtextSize.Width);
+                                ckrc.X = ((drawrRect.X + tempSp * (cib.Temp1 - irlib.RectMinTemp)));
+                                break;
+                            // Middle shades from Temp1 to Temp2, both truncated to whole pixels.
+                            case EqualTempObj.EqualMode.Middle:  //区间
+                                double ax = (int)(tempSp * (cib.Temp1 - irlib.RectMinTemp));
+                                ckrc.X = ((drawrRect.X + (int)ax));
+                                ckrc.Width = (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp) - ax);
+                                break;
+                            // MoreEqual shades from the plot's left edge up to Temp2.
+                            case EqualTempObj.EqualMode.MoreEqual:   //大于等于
+                                ckrc.X = ((int)drawrRect.X);
+                                ckrc.Width = (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp));
+                                break;
+                        }
+                        // Alpha 75 of 255 leaves the bars visible under the shading. The
+                        // isotherm's own alpha is not used.
+                        byte alpha = 75;
+                        SolidColorBrush sBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(alpha, cib.Color.R, cib.Color.G, cib.Color.B));
+                        dc.DrawRectangle(sBrush, null, ckrc);
+                    }
+                }
+            }
+        }
+
+        #region 控件API接口
+        /// <summary>
+        /// 添加自定义温度
+        /// </summary>
+        public void AddEqualTemp(EqualTempObj obj)
+        {
+            if (irlib != null)
+                irlib.AddEqualTemp(obj);
+        }
+        /// <summary>
+        /// 修改等温请注意【传入的索引只有等温不为空的】
+        /// </summary>
+        public void UpataEqualTemp(int index, bool enable, float temp1, float temp2, System.Windows.Media.Color color, EqualTempObj.EqualMode mode)
+        {
+            if (irlib != null)
+            {
+                // FromArgb with three values gives an opaque colour, so the alpha of the passed
+                // colour is dropped.
+                System.Drawing.Color cb = System.Drawing.Color.FromArgb(color.R, color.G, color.B);
+                irlib.UpataEqualTemp(index, enable, temp1, temp2, cb, mode);
+            }
+        }
+        /// <summary>
+        /// 更新等温区域阈值定义
+        /// </summary>
+        public void UpataEqualTemp()
+        {
+            if (irlib != null)
+                irlib.UpataEqualTemp();
+        }
+        public EqualTempObj GetEqualTempObj(int index)
+        {
+            if (irlib != null)
+                return irlib.GetEqualTempObj(index);
+            else
+                return null;
+        }
+        /// <summary>
+        /// 自定义等温区域个数
+        /// </summary>
+        public int EqualTempObjCount
+        {
+            get
+            {
+                if (irlib != null)
+                    return irlib.EqualTempObjCount;
+                else
+                    return 0;
+            }
+        }
+        #endregion
+
+        #region 逻辑方法
+        //图像库
+        public void setIRLibrary(IRImageView.IRPictureBoxLibrary pictureBoxLibrary)
+        {
+            this.irlib = pictureBoxLibrary.IRImageLibrary;
+            // Handlers are added without removing any earlier ones, so each call adds another set.
+            irlib.IrColorUpdata += irLib_IrColorUpdata;
+            irlib.IrEqualTempUpdata += irLib_IrEqualTempUpdata;
+            irlib.IrOpenEvent += irLib_IrOpenEvent;
+            irlib.IrLevelSpanEvent += irLib_IrLevelSpanEvent;
+            pictureBoxLibrary.onTempUnitEvent += pictureBoxLibrary_onTempUnitEvent;
+        }
+        void pictureBoxLibrary_onTempUnitEvent(object sendr, IRImageView.TempType type)
+        {
+            // Changing the unit re-formats every temperature label.
+            tempType = (int)type;
+
+            if (irlib != null)
+            {
+                updatacolor();
+            }
+               
+        }
+
+        void irLib_IrLevelSpanEvent(uint fileHandle, string fileName, float maxTemp, float minTemp)
+        {
+            if (irlib != null)
+                updatacolor();
+        }
+        //open IR
+        void irLib_IrOpenEvent(uint fileHandle, string fileName)
+        {
+            if (irlib != null)
+            {
+                updatacolor();
+            }
+        }
+        //color update
+        private void updatacolor()
+        {
+            colorRectlist.Clear();
+            this.textlist.Clear();
+            irTempColorStatistics.Clear();
+            string maxTxt = IR_Tools.TempToString(irlib.RectMaxTemp, tempType);
+            string minTxt = IR_Tools.TempToString(irlib.RectMinTemp, tempType);
+            ColorTextObj maxText = new ColorTextObj();
+            maxText.Text = maxTxt;
+            maxText.point = new Point((int)(drawrRect.Right - buttomtextSize.Width), drawrRect.Bottom);
+            this.textlist.Add(maxText);
+            ColorTextObj minText = new ColorTextObj();
+            minText.Text = minTxt;
+            minText.point = new Point(drawrRect.X, drawrRect.Bottom);
+            this.textlist.Add(minText);
+
+
+            double drawwidth = drawrRect.Width - buttomtextSize.Width;
+            double tempwidth = irlib.RectMaxTemp - irlib.RectMinTemp;
+            // Pixels per degree, shared by TempToPoint and PointToTemp: 300 px over 20 to 50
+            // degrees gives 10 px per degree. Equal max and min make this infinite rather than
+            // throwing.
+            tempSp = drawwidth / tempwidth;
+
+            int colorWidth = 2;
+            int colorW = 5;
+            int colorWc = colorW + colorWidth;
+            // Bars are 5 px wide with a 2 px gap, a 7 px pitch. The count is fractional and the
+            // loop runs while i < colorCount, so a partial band at the end is included: 300 px
+            // gives 42.86, hence 43 bands.
+            double colorCount = drawwidth / colorWc;
+
+            irTempColorStatistics = irlib.AdTempList;
+            for (int i = 0; i < colorCount; i++)
+            {
+                ColorRect rect = new ColorRect();
+
+                // Band i covers pixels i*7 up to (i+1)*7 from the left edge. Its end temperature
+                // is the next band's start less 0.1, so adjacent bands never share a tenth.
+                float stem = this.PointToTemp((double)(drawrRect.Left + (i * colorWc)));
+                float endemp = this.PointToTemp((double)(drawrRect.Left + ((i + 1) * colorWc))) - 0.1f;
+                
+                // Counts are summed per tenth of a degree. t drifts as 0.1f accumulates, but
+                // ToString("F1") rounds it back. Keys only match if AdTempList uses the same
+                // one-decimal text in the current culture.
+                for (float t = stem; t <= endemp; t += 0.1f)
+                {
+                    if (irTempColorStatistics.ContainsKey(t.ToString("F1")))
+                    {
+                        rect.irADCount += irTempColorStatistics[t.ToString("F1")];
+                    }
+                }
+                // colorList is only assigned in irLib_IrColorUpdata, so a palette event must have
+                // arrived before this runs.
+                int colorIndex = irlib.TempToColorIndex(stem);
+                int r = colorList[colorIndex, 0];
+                int g = colorList[colorIndex, 1];
+                int b = colorList[colorIndex, 2];
+                System.Windows.Media.Color ccl = System.Windows.Media.Color.FromArgb(255, (byte)r, (byte)g, (byte)b);
+                rect.IrColor = ccl;
+                rect.irColorIndex = colorIndex;
+                rect.StartTemp = stem;
+                rect.EndTemp = endemp;
+                rect.No = i;
+
+                colorRectlist.Add(rect);
+            }
+            if (colorRectlist.Count != 0)
+            {
+                // Top of the scale is the largest band count plus 10 % headroom, so the tallest
+                // bar stops short of the top: 500 becomes 550.
+                int maxAd = (int)(colorRectlist.OrderBy(o => o.irADCount).Last().irADCount * 1.1f);
+                // Counts per pixel of bar height. maxAd is an int but the divisor is a double, so
+                // this is not integer division.
+                drawspen = maxAd / (drawrRect.Height - buttomtextSize.Height);
+                // The usable height is split into drawCount slots, with each count label at the
+                // middle of its slot and i = 0 at the bottom. With 160 px and 8 slots, ad is 20,
+                // and the lowest label sits 150 px below drawrRect.Y, marking 10 * drawspen
+                // counts.
+                double ad = ((drawrRect.Height - buttomtextSize.Height) * 1.0 / drawCount);
+                // The top label carries the largest value, so its width sets the left margin every
+                // label must fit in.
+                String max = String.Concat((int)(((ad * (drawCount - 1)) + (ad / 2)) * drawspen));
+                System.Drawing.SizeF c = this.MeasureTextWidth(max, this.FontSize, "Arial");
+                this.maxWidthH = c.Width;
+                // The plot starts after the widest label plus pandingX on each side.
+                this.drawrRect.X = (int)(this.pandingX * 2 + maxWidthH);
+                for (int i = 0; i < drawCount; i++)
+                {
+                    ColorTextObj tobj = new ColorTextObj();
+                    double tbtm = (ad * (drawCount - 1 - i)) + (ad / 2);
+                    tobj.Text = String.Concat((int)(((ad * i) + (ad / 2)) * drawspen));
+                    System.Drawing.SizeF tc = this.MeasureTextWidth(tobj.Text, this.FontSize, "Arial");
+                    // Labels are right-aligned against the plot's left edge. Labels that would
+                    // start at or above the control's top are dropped.
+                    tobj.point = new Point(drawrRect.X - (int)tc.Width, ((int)(tbtm + drawrRect.Y)));
+                    if (tobj.point.Y > 0) this.textlist.Add(tobj);
+                }
+
+                for (int i = 0; i < colorCount; i++)
+                {
+                    // Pixels per count, the reciprocal of drawspen. Bars grow upward from
+                    // drawrRect's bottom edge.
+                    double h = (((drawrRect.Height - buttomtextSize.Height) * 1.0) / maxAd);
+                    // colorRectlist was filled in order of No, so this finds the band at index i.
+                    ColorRect rect = colorRectlist.Find(o => o.No == i);
+
+                    double he = (h * rect.irADCount);
+                    rect.IrColorRect = new Rect(drawrRect.X + (i * colorWc), 
+                        (int)(drawrRect.Top + drawrRect.Height - he),
+                        colorW,
+                        (int)he);
+                }
+            }
+            this.InvalidateVisual();
+        }
+
+        void irLib_IrEqualTempUpdata(uint fileHandle, string fileName, EqualTempObj eobj)
+        {
+            this.InvalidateVisual();
+        }
+        //改变颜色lib
+        void irLib_IrColorUpdata(uint fileHandle, string fileName, int colorIndex, int[,] colorArr)
+        {
+                // Bands keep their colour index, so a palette change recolours them without
+                // recounting pixels.
+                colorList = colorArr;
+                foreach (ColorRect c in colorRectlist)
+                {
+                    int r = colorList[c.irColorIndex, 0];
+                    int g = colorList[c.irColorIndex, 1];
+                    int b = colorList[c.irColorIndex, 2];
+                    System.Windows.Media.Color ccl = System.Windows.Media.Color.FromRgb((byte)r, (byte)g, (byte)b);
+                    c.IrColor = ccl;
+                }
+                this.InvalidateVisual();
+        }
+        #endregion
+        #region 事件
+        protected override void OnMouseDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.LeftButton == MouseButtonState.Pressed)
+            {
+                if (selectEqobj != null)
+                {
+                    // The press position and a copy of the isotherm are kept, so a middle drag
+                    // offsets from the state at press time instead of adding up per-move deltas.
+                    moustDownX = (int)e.GetPosition(this).X;
+                    moustDownEqobj = (EqualTempObj)selectEqobj.Clone();
+                }
+            }
+        }
+        protected override void OnMouseUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseUp(e);
+            // selectEqobj is only set while irlib is non-null, so irlib is not checked here.
+            if (selectEqobj != null)
+            {
+                // Listeners get the edited object before the library re-applies thresholds.
+                // Clearing the selection makes the next move hit-test again.
+                if (onIrEqualTempUpdata != null) onIrEqualTempUpdata(irlib.FileHandle, irlib.FileName, selectEqobj);
+
+                irlib.UpataEqualTemp();
+                selectEqobj = null;
+            }
+        }
+        protected override void OnPreviewMouseMove(MouseEventArgs ee)
+        {
+            base.OnPreviewMouseMove(ee);
+            // The tooltip closes on every move and reopens only while the pointer rests.
+            _popup.IsOpen = false;
+
+            Point ptmp = ee.GetPosition(this);
+            // Drags and hover only react right of the plot's left edge and above its bottom edge.
+            if (irlib != null && ptmp.X > drawrRect.X && ptmp.Y < drawrRect.Bottom)
+            {
+                if (ee.LeftButton == MouseButtonState.Pressed)
+                {
+                    if (selectEqobj != null)
+                    {
+                        switch (selectEqobj.Mode)
+                        {
+                            case EqualTempObj.EqualMode.lestEqual:
+                                selectEqobj.Temp1 = PointToTemp(ptmp.X);
+                                break;
+                            case EqualTempObj.EqualMode.MoreEqual:
+                                selectEqobj.Temp2 = PointToTemp(ptmp.X);
+                                break;
+                            case EqualTempObj.EqualMode.Middle:
+                                switch (moustPt)
+                                {
+                                    case moustPosstype.left:
+                                        float t1 = PointToTemp(ptmp.X);
+                                        // Each limit stays more than 0.1 degree from the other, so
+                                        // a Middle range cannot collapse or invert.
+                                        if (t1 < selectEqobj.Temp2 - 0.1)
+                                            selectEqobj.Temp1 = t1;
+                                        break;
+                                    case moustPosstype.right:
+                                        float t2 = PointToTemp(ptmp.X);
+                                        if (t2 > selectEqobj.Temp1 + 0.1)
+                                            selectEqobj.Temp2 = t2;
+                                        break;
+                                    case moustPosstype.middle:
+                                        float curmosetTem = PointToTemp(ptmp.X);
+                                        float mslDown = PointToTemp(moustDownX);
+                                        // Both limits shift by the temperature change since the
+                                        // press. Past either end, only the limit at that end is
+                                        // pinned, and the other keeps its last value.
+                                        float tp1 = moustDownEqobj.Temp1 + (curmosetTem - mslDown);
+                                        float tp2 = moustDownEqobj.Temp2 + (curmosetTem - mslDown);
+                                        if (tp1 < irlib.RectMinTemp)
+                                        {
+                                            selectEqobj.Temp1 = irlib.RectMinTemp;
+                                        }
+                                        else if (tp2 > irlib.RectMaxTemp)
+                                        {
+                                            selectEqobj.Temp2 = irlib.RectMaxTemp;
+                                        }
+                                        else
+                                        {
+                                            selectEqobj.Temp1 = tp1;
+                                            selectEqobj.Temp2 = tp2;
+                                        }
+
+                                        break;
+                                }
+                                break;
+                        }
+                        this.InvalidateVisual();
+                    }
+                }
+                else
+                {
+                    selectEqobj = null;
+                    // The first isotherm with a handle under the pointer wins; later ones are not
+                    // tested.
+                    for (int i = 0; i < irlib.EqualTempObjCount; i++)
+                {
+                        selectEqobj = this.possView(irlib.GetEqualTempObj(i), (int)ptmp.X);
+                        if (selectEqobj != null)
+                        {
+                            break;
+                    }
+                }
+                    if (selectEqobj == null)
+                    {
+                        this.moustPt = moustPosstype.none;
+                        this.Cursor = System.Windows.Input.Cursors.Arrow;
+                    }
+
+
+                    // The pointer counts as resting within 5 px of the last stored position. That
+                    // position only updates on larger moves, so a slow drift still counts as
+                    // resting.
+                    if (Math.Abs(mouseX - ptmp.X) < 5 && Math.Abs(mouseY - ptmp.Y) < 5)
+                    {
+                        Point pt = new Point((int)ptmp.X, (int)ptmp.Y);
+                        // The tooltip takes two resting events. The first finds the band under the
+                        // pointer; the next opens the popup if the pointer is still inside it.
+                        // With no band hit, RectTip falls back to RectTemp's empty rectangle.
+                        if (!IsPointIn(RectTip.IrColorRect, pt))
+                        {
+                            RectTip = RectTemp;
+                            foreach (ColorRect c in colorRectlist)
+                            {
+                                if (IsPointIn(c.IrColorRect, pt))
+                                {
+                                    RectTip = c;
+                                }
+                            }
+                        }
+                        else
+                        {                          
+                            this._textBlock.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb(40, 41, 43));
+                            this._textBlock.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromRgb(200, 200, 200));
+                            this._textBlock.Text = string.Format("T:{0}~{1}\r\nC:{2}",
+                                IR_Tools.TempToString(RectTip.StartTemp, tempType),
+                                IR_Tools.TempToString(RectTip.EndTemp, tempType),
+                                RectTip.irADCount);
+                            _popup.IsOpen = true;
+                        }
+                    }
+                    else
+                    {
+                        mouseX = (int)ptmp.X;
+                        mouseY = (int)ptmp.Y;
+                        
+                    }
+                }
+            }
+        }
+
+        private EqualTempObj possView(EqualTempObj eqobj, int x)
+        {
+            EqualTempObj rt = null;
+            if (eqobj != null && eqobj.Enable)
+            {
+                float p1 = this.TempToPoint(eqobj.Temp1);
+                float p2 = this.TempToPoint(eqobj.Temp2);
+                moustPt = moustPosstype.none;
+                switch (eqobj.Mode)
+                {
+                    case EqualTempObj.EqualMode.lestEqual:
+                        // rectLat gives each limit a grab zone 5 px either side, edges included.
+                        if (x >= p1 - rectLat && x <= p1 + rectLat)
+                        {
+                            this.Cursor = Cursors.SizeWE;
+                            moustPt = moustPosstype.left;
+                            rt = eqobj;
+                        }
+                        else
+                        {
+                            this.Cursor = Cursors.Arrow;
+                        }
+                        break;
+                    case EqualTempObj.EqualMode.MoreEqual:
+                        if (x >= p2 - rectLat && x <= p2 + rectLat)
+                        {
+
+                            this.Cursor = Cursors.SizeWE;
+                            moustPt = moustPosstype.right;
+                            rt = eqobj;
+                        }
+                        else
+                        {
+                            this.Cursor = Cursors.Arrow;
+                        }
+                        break;
+                    case EqualTempObj.EqualMode.Middle:
+                        // The left limit is tested first, so when the two limits are within 10 px
+                        // the left one is grabbed. Between the limits, the whole range is dragged.
+                        if (x >= p1 - rectLat && x <= p1 + rectLat)
+                        {
+                            this.Cursor = Cursors.SizeWE;
+                            moustPt = moustPosstype.left;
+                            rt = eqobj;
+                        }
+                        else if (x >= p2 - rectLat && x <= p2 + rectLat)
+                        {
+
+                            this.Cursor = Cursors.SizeWE;
+                            moustPt = moustPosstype.right;
+                            rt = eqobj;
+                        }
+                        else if (x >= p1 && x <= p2)
+                        {
+                            this.Cursor = Cursors.SizeAll;
+                            moustPt = moustPosstype.middle;
+                            rt = eqobj;
+                        }
+                        else
+                        {
+                            this.Cursor = Cursors.Wait;
+                        }
+
+                        break;
+                }
+
+            }
+            return rt;
+        }
+
+        //显示坐标转换为温度
+        private float PointToTemp(double x)
+        {
+            // Inverse of TempToPoint. Adding 0.05 before one-decimal formatting moves the result
+            // up to the next tenth, e.g. 25.43 becomes 25.5. ToString and float.Parse both use the
+            // current culture, so the round trip keeps the same decimal separator. At or above
+            // RectMaxTemp the result is RectMaxTemp rounded to one decimal; there is no lower
+            // clamp.
+            float t = (float)(this.irlib.RectMinTemp + (1.0 / tempSp * (x - drawrRect.X)));
+
+
+            string seatxt;
+
+            if (t < irlib.RectMaxTemp)
+            {
+                seatxt = (t + 0.05f).ToString("F1");
+                t = float.Parse(seatxt);
+                return t;
+            }
+            else
+            {
+                seatxt = irlib.RectMaxTemp.ToString("F1");
+                t = float.Parse(seatxt);
+                return t;
+            }
+        }
+
+        private float TempToPoint(float temp)
+        {
+            // With RectMinTemp 20, tempSp 10 and drawrRect.X 40, 25 degrees maps to 90.
+            float p = (float)(tempSp * (temp - this.irlib.RectMinTemp));
+            return drawrRect.X + p;
+        }
+        public static bool IsPointIn(Rect rect, Point pt)
+        {
+            // Points on the edges count as inside.
+            if (pt.X >= rect.X && pt.Y >= rect.Y && pt.X <= rect.X + rect.Width && pt.Y <= rect.Y + rect.Height)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        private System.Drawing.SizeF MeasureTextWidth(String text, double fontSize, String fontFamily)
+        {
+            FormattedText formattedText = new FormattedText(
+                                    text,
+                                    CultureInfo.InvariantCulture,
+                                    FlowDirection.LeftToRight,
+                                    new Typeface(fontFamily.ToString()),
+                                    fontSize,
+                                    Brushes.Black);
+            // 5 px is added to every measured width as spacing.
+            return new System.Drawing.SizeF((float)formattedText.WidthIncludingTrailingWhitespace + 5, (float)formattedText.Height);
+        }
+        #endregion
+    }
+}
