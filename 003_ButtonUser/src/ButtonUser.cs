@@ -89,10 +89,8 @@ namespace ButtonUser
         {
             buttonState = ButtonState.mouseDown;
             this.Invalidate();
+            // Click is raised by the base Button on release over the control.
             base.OnMouseDown(mevent);
-            // A press raises Click here, on mouse-down; the base Button also raises Click on
-            // release over the control, so one press normally yields two Click events.
-            this.OnClick(mevent);
         }
 
         /// <summary>
@@ -230,9 +228,8 @@ namespace ButtonUser
                     Color color = bmp.GetPixel(i, j);
                     //利用公式计算灰度值
                     int gray = (int)(color.R * 0.3 + color.G * 0.59 + color.B * 0.11);
-                    // The three-argument FromArgb sets alpha to 255, so transparent pixels of the
-                    // image are drawn opaque once grayed.
-                    Color newColor = Color.FromArgb(gray, gray, gray);
+                    // The pixel's alpha is kept, so transparent parts stay transparent.
+                    Color newColor = Color.FromArgb(color.A, gray, gray, gray);
                     // GetPixel and SetPixel run once per pixel, so the cost grows with Width times
                     // Height on every paint of a disabled control with a background image.
                     bmp.SetPixel(i, j, newColor);
