@@ -23,13 +23,8 @@ namespace IRServer
                 string inotherExt = "";//安装: 外部文件格式。实例:*.dll、*.shtml、*.abcd、abcd
                 if (args.Length > 1)
                 {
-                    inotherExt = args[1];
-                    // Only the presence of a dot is checked, so "abcd" becomes ".abcd" while
-                    // "*.abcd" is passed on unchanged.
-                    if (!inotherExt.Contains("."))
-                    {
-                        inotherExt = "." + inotherExt;
-                    }
+                    // "abcd", ".abcd" and "*.abcd" all become ".abcd".
+                    inotherExt = "." + args[1].Substring(args[1].LastIndexOf('.') + 1);
                 }
 
                 if (optType == "-insServer")

@@ -111,8 +111,8 @@ namespace IRServer
             try
             {
                 if(fileFormat.IndexOf(".")==0){
-                    // Strips only a leading dot, so "*.dll" deletes "*.dllFile" rather than
-                    // "dllFile". The ".ext" key itself is left in place.
+                    // Strips the leading dot, so ".dll" deletes "dllFile". The ".ext" key itself
+                    // is left in place.
                     fileFormat = fileFormat.Substring(1);
                 }
                 // Throws when the key is missing, so the method returns false.
