@@ -15,7 +15,7 @@ namespace IRViewer.Tests
                 WndProc(ref m);
             }
 
-            public void Enter()
+            public void MouseEnters()
             {
                 OnMouseEnter(EventArgs.Empty);
             }
@@ -47,7 +47,7 @@ namespace IRViewer.Tests
                 Color bottom = b.PixelAt(50, 28);
                 Assert.True(top.R > 200 && bottom.R < 40 && bottom.B > 200, "idle gradient from white to GradientColor");
 
-                b.Enter();
+                b.MouseEnters();
                 Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), b.PixelAt(50, 15).ToArgb());
 
                 Bitmap image = new Bitmap(100, 30);

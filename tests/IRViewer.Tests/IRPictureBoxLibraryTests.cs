@@ -28,7 +28,7 @@ namespace IRViewer.Tests
             public void Drag(float x, float y) { OnMouseMove(At(x, y, MouseButtons.Left)); }
             public void Release(float x, float y) { OnMouseUp(At(x, y, MouseButtons.Left)); }
             public void Hover(float x, float y) { OnMouseMove(At(x, y, MouseButtons.None)); }
-            public void DoubleClick(float x, float y) { OnMouseDoubleClick(At(x, y, MouseButtons.Left)); }
+            public void DoubleClickAt(float x, float y) { OnMouseDoubleClick(At(x, y, MouseButtons.Left)); }
             public void Key(Keys keys) { OnKeyDown(new KeyEventArgs(keys)); }
 
             public void Draw(IRObjType mode, float x, float y, float x2, float y2)
@@ -95,13 +95,13 @@ namespace IRViewer.Tests
                 IRPointObj point = view.ListPoint[0];
 
                 view.Press(40, 30);
-                view.DoubleClick(40, 30);
+                view.DoubleClickAt(40, 30);
                 Assert.True(point.Islock);
                 view.Press(40, 30);
                 view.Drag(50, 40);
                 Assert.Equal(new PointF(40, 30), new PointF(point.PointX, point.PointY));
 
-                view.DoubleClick(50, 40);
+                view.DoubleClickAt(50, 40);
                 Assert.False(point.Islock);
             }
         }
