@@ -17,21 +17,10 @@ namespace SharpShell.ServerRegistration
     }
 
     /// <summary>
-    /// What the registry holds for an installed server.
+    /// Stands for an installed server; GetServerRegistrationInfo gives null for one that is not.
     /// </summary>
     public class ServerRegistrationInfo
     {
-        private Guid serverCLSID;
-
-        public ServerRegistrationInfo(Guid serverCLSID)
-        {
-            this.serverCLSID = serverCLSID;
-        }
-
-        public Guid ServerCLSID
-        {
-            get { return serverCLSID; }
-        }
     }
 
     public static class ServerRegistrationManager
@@ -43,11 +32,10 @@ namespace SharpShell.ServerRegistration
         /// </summary>
         public static ServerRegistrationInfo GetServerRegistrationInfo(ISharpShellServer server, RegistrationType registrationType)
         {
-            Guid clsid = GetServerClsid(server);
             using (RegistryKey root = OpenClassesRoot(registrationType))
-            using (RegistryKey key = root.OpenSubKey(ClsidKey(clsid)))
+            using (RegistryKey key = root.OpenSubKey(ClsidKey(GetServerClsid(server))))
             {
-                return key == null ? null : new ServerRegistrationInfo(clsid);
+                return key == null ? null : new ServerRegistrationInfo();
             }
         }
 

@@ -20,6 +20,11 @@ namespace IRViewer.Tests
                 OnMouseEnter(EventArgs.Empty);
             }
 
+            public void Press()
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+            }
+
             public Color PixelAt(int x, int y)
             {
                 using (Bitmap bmp = new Bitmap(Width, Height))
@@ -49,6 +54,12 @@ namespace IRViewer.Tests
 
                 b.MouseEnters();
                 Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), b.PixelAt(50, 15).ToArgb());
+
+                b.ChickImage = new Bitmap(10, 10);
+                using (Graphics g = Graphics.FromImage(b.ChickImage))
+                    g.Clear(Color.Green);
+                b.Press();
+                Assert.Equal(Color.Green.ToArgb(), b.PixelAt(50, 15).ToArgb());
 
                 Bitmap image = new Bitmap(100, 30);
                 using (Graphics g = Graphics.FromImage(image))
