@@ -15,6 +15,7 @@ namespace IRImageView
     {
         private IrImageLibrary irImageLibrary;
         private TempType tempUnit = TempType.Celsius;
+        private Point mousePoint; // 无按键移动时鼠标的位置
 
         public event TempUnitEventHandler onTempUnitEvent;
 
@@ -41,6 +42,9 @@ namespace IRImageView
             set
             {
                 tempUnit = value;
+                if (mouseTemp != null && mouseTemp.MouseTemp != "")
+                    setMouseTemp();
+                this.Invalidate();
                 if (onTempUnitEvent != null) onTempUnitEvent(this, value);
             }
         }
@@ -55,9 +59,34 @@ namespace IRImageView
             this.Image = iRImage;
         }
 
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.None)
+            {
+                mousePoint = e.Location;
+                setMouseTemp();
+            }
+            base.OnMouseMove(e);
+        }
+
+        // 鼠标处像素的温度，图像外为空
+        private void setMouseTemp()
+        {
+            if (mouseTemp == null) mouseTemp = new ShowTempObj();
+            mouseTemp.MouseTemp = "";
+            if (iRImage == null) return;
+            float x = (float)(((mousePoint.X - IrImageRect.Left) / IrImageRect.Width) * iRImageWith);
+            float y = (float)(((mousePoint.Y - IrImageRect.Top) / IrImageRect.Height) * irImageHight);
+            if (x >= 0 && y >= 0 && x < iRImageWith && y < irImageHight)
+                mouseTemp.MouseTemp = IR_Tools.TempToString(irImageLibrary.GetPointTemp((int)x, (int)y), (int)tempUnit);
+        }
+
         protected override void OnPaint(PaintEventArgs pe)
         {
             base.OnPaint(pe);
+            if (mouseTemp != null && iRImage != null)
+                using (Brush brush = new SolidBrush(drawIRobjColor))
+                    pe.Graphics.DrawString(mouseTemp.MouseTemp, this.Font, brush, IrImageRect.X, IrImageRect.Y);
             if (showDrawObj && iRImage != null)
             {
                 List<IRDrawBaseObj> all = new List<IRDrawBaseObj>();

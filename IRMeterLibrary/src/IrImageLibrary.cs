@@ -159,6 +159,14 @@ namespace IRMeterLibrary
             return (int)((temp - rectMinTemp) / (rectMaxTemp - rectMinTemp) * 255);
         }
 
+        /// <summary>
+        /// 图像像素 (x, y) 的温度
+        /// </summary>
+        public float GetPointTemp(int x, int y)
+        {
+            return temps[y * width + x];
+        }
+
         #region 等温
         public void AddEqualTemp(EqualTempObj obj)
         {

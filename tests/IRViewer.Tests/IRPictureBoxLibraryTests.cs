@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using IRImageView;
@@ -30,6 +31,23 @@ namespace IRViewer.Tests
             public void Hover(float x, float y) { OnMouseMove(At(x, y, MouseButtons.None)); }
             public void DoubleClickAt(float x, float y) { OnMouseDoubleClick(At(x, y, MouseButtons.Left)); }
             public void Key(Keys keys) { OnKeyDown(new KeyEventArgs(keys)); }
+            public void LeaveView() { OnMouseLeave(EventArgs.Empty); }
+            public string MouseTempText { get { return mouseTemp.MouseTemp; } }
+
+            /// <summary>
+            /// The painted view's top-left corner, where the temperature is written.
+            /// </summary>
+            public int[] Corner()
+            {
+                int[] corner = new int[60 * 12];
+                using (Bitmap shot = new Bitmap(Width, Height))
+                {
+                    DrawToBitmap(shot, new Rectangle(0, 0, Width, Height));
+                    for (int i = 0; i < corner.Length; i++)
+                        corner[i] = shot.GetPixel(i % 60, i / 60).ToArgb();
+                }
+                return corner;
+            }
 
             public void Draw(IRObjType mode, float x, float y, float x2, float y2)
             {
@@ -140,6 +158,30 @@ namespace IRViewer.Tests
                 Assert.Equal(79, point.PointX);
                 view.Key(Keys.Up);
                 Assert.Equal(29, point.PointY);
+            }
+        }
+
+        [Fact]
+        public void HoverShowsPixelTemperatureInTheViewsUnit()
+        {
+            using (Probe view = new Probe())
+            {
+                int[] picture = view.Corner();
+                view.Hover(50, 30);
+                Assert.Equal("25.0°C", view.MouseTempText);
+                Assert.NotEqual(picture, view.Corner());
+
+                view.TempUnit = TempType.Fahrenheit;
+                Assert.Equal("77.0°F", view.MouseTempText);
+                view.Hover(50, 30);
+                Assert.Equal("77.0°F", view.MouseTempText);
+
+                view.Hover(80, 30);
+                Assert.Equal("", view.MouseTempText);
+                view.Hover(79, 30);
+                view.LeaveView();
+                Assert.Equal("", view.MouseTempText);
+                Assert.Equal(picture, view.Corner());
             }
         }
 
