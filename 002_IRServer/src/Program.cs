@@ -36,7 +36,10 @@ namespace IRServer
                     {
                         try
                         {
-                            CreateFileAssociation(insServer(path1, true), inotherExt);
+                            if (!CreateFileAssociation(insServer(path1, true), inotherExt))
+                            {
+                                MessageBox.Show("Install Preview server error: file association failed");
+                            }
                         }
                         catch (Exception ex)
                         {
@@ -59,10 +62,32 @@ namespace IRServer
                 }
                 else if (optType == "-unServer")
                 {
-                    // Uninstall does not check that the dlls exist and has no try, so a missing or
-                    // failing dll ends the process with an exception.
-                    DeleteFileAssociation(insServer(Application.StartupPath + "\\WindowsFilePreviewLib.dll", false), inotherExt);
-                    insServer(Application.StartupPath + "\\WindowsContextMenu.dll", false);
+                    // As on install, each dll is optional and has its own try.
+                    string path1 = Application.StartupPath + "\\WindowsFilePreviewLib.dll";
+                    if (File.Exists(path1))
+                    {
+                        try
+                        {
+                            DeleteFileAssociation(insServer(path1, false), inotherExt);
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show("Uninstall Preview server error:" + ex.Message);
+                        }
+                    }
+
+                    string path2 = Application.StartupPath + "\\WindowsContextMenu.dll";
+                    if (File.Exists(path2))
+                    {
+                        try
+                        {
+                            insServer(path2, false);
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show("Uninstall ContextMenu server error:" + ex.Message);
+                        }
+                    }
                 }
             }
         }
@@ -100,7 +125,6 @@ namespace IRServer
 
             if (associations != null)
             {
-                var associate = string.Join(", ", associations);
                 var dir = new System.IO.DirectoryInfo(Application.StartupPath);
                 var dir2 = dir.Parent;
                 // Searches the parent of the startup folder for the main program. The first exe
@@ -113,13 +137,16 @@ namespace IRServer
                         file.Name != "uninst.exe" &&
                         file.Name != "AutoUpdate.exe")
                     {
-                        bool ret = ServerTools.CreateFileAssociation(associate, file.FullName);
+                        bool ret = true;
+                        // 每个扩展名分别关联
+                        foreach (string associate in associations)
+                            ret = ServerTools.CreateFileAssociation(associate, file.FullName) && ret;
                         if (!String.IsNullOrEmpty(otherExt))
                         {
                             ServerTools.CreateFileAssociation(otherExt, file.FullName);
                         }
 
-                        // Reports only the result for the joined association list. The outcome for
+                        // Reports only the result for the server's own extensions. The outcome for
                         // the extra extension is ignored.
                         return ret;
                     }
@@ -139,9 +166,10 @@ namespace IRServer
 
             if (associations != null)
             {
-                var associate = string.Join(", ", associations);
                 // The result for the extra extension is again ignored.
-                bool ret = ServerTools.DelFileAssociation(associate);
+                bool ret = true;
+                foreach (string associate in associations)
+                    ret = ServerTools.DelFileAssociation(associate) && ret;
 
                 if (!String.IsNullOrEmpty(otherExt))
                 {

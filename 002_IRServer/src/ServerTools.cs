@@ -111,12 +111,17 @@ namespace IRServer
             try
             {
                 if(fileFormat.IndexOf(".")==0){
-                    // Strips the leading dot, so ".dll" deletes "dllFile". The ".ext" key itself
-                    // is left in place.
+                    // Strips the leading dot, so ".dll" deletes "dllFile".
                     fileFormat = fileFormat.Substring(1);
                 }
                 // Throws when the key is missing, so the method returns false.
                 Registry.ClassesRoot.DeleteSubKeyTree(fileFormat + "File");
+                // The ".ext" key itself stays, but no longer names the deleted ProgID.
+                using (RegistryKey key = Registry.ClassesRoot.OpenSubKey("." + fileFormat, true))
+                {
+                    if (key != null && fileFormat + "File" == key.GetValue("") as string)
+                        key.DeleteValue("");
+                }
             }
             catch
             {

@@ -35,6 +35,7 @@ namespace IRViewer.Tests
             string program;
             string server = LayOutBin(out program);
             string command = "\"" + program + "\" \"%1\"";
+            Installed.Run(server, "-unServer");
 
             Assert.Equal("", Installed.Run(server, "-other zzqq"));
             Assert.Null(Value(".zzqq"));
@@ -55,8 +56,18 @@ namespace IRViewer.Tests
             Assert.Null(Value(ThumbnailKey));
             Assert.Null(Value(@"CLSID\" + thumbnail));
             Assert.Null(Value(@"CLSID\" + contextMenu));
-            Assert.Equal("hirFile", Value(".hir"));
-            Assert.Equal("abcdFile", Value(".abcd"));
+            Assert.Null(Value(".hir"));
+            Assert.Null(Value(".abcd"));
+
+            // Without the preview dll, uninstall still removes the context menu.
+            Installed.Run(server, "-insServer");
+            string preview = Path.Combine(Path.GetDirectoryName(server), "WindowsFilePreviewLib.dll");
+            File.Move(preview, preview + ".off");
+            Installed.Run(server, "-unServer");
+            Assert.Null(Value(@"CLSID\" + contextMenu));
+            File.Move(preview + ".off", preview);
+            Installed.Run(server, "-unServer");
+            Assert.Null(Value(@"CLSID\" + thumbnail));
         }
     }
 }
