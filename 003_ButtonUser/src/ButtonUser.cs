@@ -49,6 +49,7 @@ namespace ButtonUser
                 if (!gradientColor.Equals(value))
                 {
                     gradientColor = value;
+                    this.Invalidate();
                 }
             }
         }
@@ -99,7 +100,8 @@ namespace ButtonUser
         protected override void OnMouseUp(MouseEventArgs mevent)
         {
             base.OnMouseUp(mevent);
-            buttonState = ButtonState.mouseLeave;
+            // 松开时仍在控件上则恢复移入状态
+            buttonState = ClientRectangle.Contains(mevent.Location) ? ButtonState.mouseEnter : ButtonState.mouseLeave;
             this.Invalidate();//重绘控件
         }
 
@@ -120,7 +122,8 @@ namespace ButtonUser
         {
             // The whole clip area is cleared to BackColor first, so the one-pixel ring outside
             // ReturnRectangle shows BackColor and no earlier frame survives.
-            pevent.Graphics.FillRectangle(new SolidBrush(this.BackColor), pevent.ClipRectangle);
+            using (Brush brush = new SolidBrush(this.BackColor))
+                pevent.Graphics.FillRectangle(brush, pevent.ClipRectangle);
             if (this.Enabled == false)
             {
                 // The state is overwritten whenever the control paints while disabled, so after
@@ -204,14 +207,15 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseCancel(Graphics graphics)
         {
-           graphics.FillRectangle(RetrunCancelBrush(), ReturnRectangle());
+           using (Brush brush = RetrunCancelBrush())
+               graphics.FillRectangle(brush, ReturnRectangle());
             if (this.BackgroundImage != null)
             {
                 // The image is scaled one pixel smaller than the control, while in the idle state
                 // it is scaled one pixel larger and in the hover state four pixels smaller and
                 // drawn at (2,2).
-                Bitmap bit = new Bitmap(BackgroundImage, Width - 1, Height - 1);
-                graphics.DrawImage(ToGray(bit), 0, 0);
+                using (Bitmap bit = new Bitmap(BackgroundImage, Width - 1, Height - 1))
+                    graphics.DrawImage(ToGray(bit), 0, 0);
             }
          }
 
@@ -243,11 +247,12 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseLeave(Graphics graphics)
         {
-            graphics.FillRectangle(RetrunBrush(), ReturnRectangle());
+            using (Brush brush = RetrunBrush())
+                graphics.FillRectangle(brush, ReturnRectangle());
             if (this.BackgroundImage != null)
             {
-                Bitmap bit = new Bitmap(BackgroundImage, Width + 1, Height + 1);
-                graphics.DrawImage(bit, 0, 0);
+                using (Bitmap bit = new Bitmap(BackgroundImage, Width + 1, Height + 1))
+                    graphics.DrawImage(bit, 0, 0);
             }
         }
 
@@ -256,12 +261,12 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseEnter(Graphics graphics)
         {
-            Brush brush = RetrunMoveBrush();
-            graphics.FillRectangle(brush, ReturnRectangle());
+            using (Brush brush = RetrunMoveBrush())
+                graphics.FillRectangle(brush, ReturnRectangle());
             if (this.BackgroundImage != null)
             {
-                Bitmap bit = new Bitmap(BackgroundImage, Width - 4, Height - 4);
-                graphics.DrawImage(bit, 2, 2);
+                using (Bitmap bit = new Bitmap(BackgroundImage, Width - 4, Height - 4))
+                    graphics.DrawImage(bit, 2, 2);
             }
         }
 
@@ -270,13 +275,14 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseDown(Graphics graphics)
         {
-            graphics.FillRectangle(RetrunCancelBrush(), ReturnRectangle());
+            using (Brush brush = RetrunCancelBrush())
+                graphics.FillRectangle(brush, ReturnRectangle());
             if (chickimage != null)
             {
                 // While pressed, ChickImage replaces BackgroundImage and is stretched to the full
                 // control size; without it only the flat grey fill shows.
-                Bitmap bit = new Bitmap(chickimage, Width, Height);
-                graphics.DrawImage(bit, 0, 0);
+                using (Bitmap bit = new Bitmap(chickimage, Width, Height))
+                    graphics.DrawImage(bit, 0, 0);
             }
         }
 
@@ -314,8 +320,10 @@ namespace ButtonUser
           
             // The shadow is drawn first, one pixel right and one down from the main text, so the
             // ForeColor text lands on top of it.
-            graphics.DrawString(this.Text, font, new SolidBrush(Color.FromArgb(230,230,230)), point1);
-            graphics.DrawString(this.Text, font, new SolidBrush(this.ForeColor), point);
+            using (Brush brush = new SolidBrush(Color.FromArgb(230,230,230)))
+                graphics.DrawString(this.Text, font, brush, point1);
+            using (Brush brush = new SolidBrush(this.ForeColor))
+                graphics.DrawString(this.Text, font, brush, point);
         }
 
         #endregion
