@@ -47,11 +47,13 @@ namespace WindowsFilePreviewLib
                     //load the stream into an image
                     Image img = Image.FromStream(ms);
 
-                    ms.Close();
-                    ms.Dispose();
-
                     //call our create method that will draw the thumbnail.
                     Bitmap bmp = CreateThumbnailForText(img, width);
+
+                    // The image needs its stream until it is drawn.
+                    img.Dispose();
+                    ms.Close();
+                    ms.Dispose();
 
                     //done.
                     return bmp;

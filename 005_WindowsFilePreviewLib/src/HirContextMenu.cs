@@ -82,7 +82,15 @@ namespace WindowsFilePreviewLib
             // With no resolver, DTDs and external entities in the config are not fetched.
             xmlReader.XmlResolver = null;
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
-            xmldoc.Load(xmlReader);
+            try
+            {
+                xmldoc.Load(xmlReader);
+            }
+            finally
+            {
+                // 读完即关闭配置文件
+                xmlReader.Close();
+            }
             System.Xml.XmlNode rootNode = xmldoc.DocumentElement;
             foreach (System.Xml.XmlNode node in rootNode.ChildNodes)
             {
@@ -139,7 +147,11 @@ namespace WindowsFilePreviewLib
             if (ms != null)
 
             {
-                image = Image.FromStream(ms);
+                // GDI+ needs the stream for the image's lifetime, so a copy is kept.
+                using (Image loaded = Image.FromStream(ms))
+                {
+                    image = new Bitmap(loaded);
+                }
                 ms.Close();
                 ms.Dispose();
 
