@@ -206,6 +206,9 @@ namespace IRImageView
                 }
                 // Listeners are told of the delete even when no list held the object.
                 onDeleteObj(obj);
+                // 删除的对象不再被方向键移动
+                if (obj == clickObj)
+                    clickObj = null;
 
                 this.Invalidate();
             }
@@ -815,9 +818,9 @@ namespace IRImageView
         }
         public void setClickObjParameter(float ess)
         {
-            // Throws if clickObj is null, because the current values are read before
-            // setObjParameter checks for null.
-            setObjParameter(clickObj, ess, clickObj.Tempobj.Dist, clickObj.Tempobj.Offset, clickObj.Tempobj.Env, clickObj.Tempobj.Humid, clickObj.Tempobj.Reflec);
+            // Like the other overload, does nothing when no object is clicked.
+            if (clickObj != null)
+                setObjParameter(clickObj, ess, clickObj.Tempobj.Dist, clickObj.Tempobj.Offset, clickObj.Tempobj.Env, clickObj.Tempobj.Humid, clickObj.Tempobj.Reflec);
         }
         public virtual void setObjParameter(IRDrawBaseObj obj, float ess, float dist, float offset, float env, float humid, float reflec)
         {
@@ -908,8 +911,8 @@ namespace IRImageView
                         break;
                 }
 
-                // Called for every key, including Delete and unhandled keys with a 0,0 offset.
-                // Those still fire onMoveObj and a repaint when an object is clicked.
+                // Called for every key, including unhandled keys with a 0,0 offset. Those still
+                // fire onMoveObj and a repaint when an object is clicked; after Delete none is.
                 updataSelectObjPos(x, y);
             }
         }
@@ -933,11 +936,10 @@ namespace IRImageView
                         break;
                     case IRObjType.Line:
                         IRLineObj Line = (IRLineObj)clickObj;
-                        // Moves only if every coordinate stays strictly above 0. X must stay below
+                        // Moves only if every coordinate stays at 0 or above. X must stay below
                         // the width for the end and at most the width for the start, and Y at most
-                        // the height. Otherwise the object stays in place, so it can never be
-                        // nudged onto row or column 0.
-                        if (Line.StartX + x > 0 && Line.EndX + x > 0 && Line.StartY + y > 0 && Line.EndY + y > 0
+                        // the height. Otherwise the object stays in place.
+                        if (Line.StartX + x >= 0 && Line.EndX + x >= 0 && Line.StartY + y >= 0 && Line.EndY + y >= 0
                             && Line.StartX + x <= iRImageWith && Line.EndX + x < iRImageWith && Line.EndY + y <= irImageHight && Line.StartY + y <= irImageHight)
                         {
                             Line.StartX += x;
@@ -948,7 +950,7 @@ namespace IRImageView
                         break;
                     case IRObjType.Rect:
                         IRRectObj rect = (IRRectObj)clickObj;
-                        if (rect.Left + x > 0 && rect.Right + x > 0 && rect.Top + y > 0 && rect.Bottom + y > 0
+                        if (rect.Left + x >= 0 && rect.Right + x >= 0 && rect.Top + y >= 0 && rect.Bottom + y >= 0
                             && rect.Left + x <= iRImageWith && rect.Right + x < iRImageWith && rect.Top + y <= irImageHight && rect.Bottom + y <= irImageHight)
                         {
                             rect.Left += x;
@@ -963,7 +965,7 @@ namespace IRImageView
                         break;
                     case IRObjType.PointToPoint:
                         IRPointToPointObj Linep = (IRPointToPointObj)clickObj;
-                        if (Linep.StartX + x > 0 && Linep.EndX + x > 0 && Linep.StartY + y > 0 && Linep.EndY + y > 0
+                        if (Linep.StartX + x >= 0 && Linep.EndX + x >= 0 && Linep.StartY + y >= 0 && Linep.EndY + y >= 0
                             && Linep.StartX + x <= iRImageWith && Linep.EndX + x < iRImageWith && Linep.EndY + y <= irImageHight && Linep.StartY + y <= irImageHight)
                         {
                             Linep.StartX += x;

@@ -132,12 +132,17 @@ namespace IRViewer.Tests
                 view.Draw(IRObjType.Point, 10, 10, 10, 10);
                 view.Draw(IRObjType.Point, 50, 50, 50, 50);
                 IRDrawBaseObj deleted = null;
+                IRDrawBaseObj moved = null;
                 view.onDeleteObjEvent += delegate(object s, IRDrawBaseObj o) { deleted = o; };
+                view.onMoveObjEvent += delegate(object s, IRDrawBaseObj o) { moved = o; };
 
                 view.Press(10, 10);
                 view.Release(10, 10);
+                moved = null;
                 view.Key(Keys.Delete);
+                view.Key(Keys.Right);
                 Assert.Equal("Point1", deleted.Name);
+                Assert.Null(moved);
                 Assert.Equal("Point2", Assert.Single(view.ListPoint).Name);
 
                 view.Draw(IRObjType.Point, 30, 30, 30, 30);
@@ -190,6 +195,7 @@ namespace IRViewer.Tests
         {
             using (Probe view = new Probe())
             {
+                view.setClickObjParameter(0.9f);
                 view.Draw(IRObjType.Line, 10, 10, 40, 40);
                 view.setClickObjParameter(0.9f, 2, 0.5f, 21, 60, 22);
                 Ir_Temp_obj t = view.ListLine[0].Tempobj;
