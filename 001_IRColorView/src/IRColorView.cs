@@ -135,7 +135,8 @@ namespace IRColorView
                     if (cib.Enable)
                     {
                         // Shading always spans from the control's top to the plot's bottom edge;
-                        // only the horizontal extent depends on the mode.
+                        // only the horizontal extent depends on the mode. A threshold outside the
+                        // level span gives width 0, as a Rect's width can't be negative.
                         Rect ckrc = new Rect();
                         ckrc.Y = 0;
                         ckrc.Height = drawrRect.Bottom;
@@ -144,19 +145,19 @@ namespace IRColorView
                             // lestEqual shades from Temp1 to where the maximum temperature label
                             // begins.
                             case EqualTempObj.EqualMode.lestEqual://小于等于
-                                ckrc.Width = (drawrRect.Width - tempSp * (cib.Temp1 - irlib.RectMinTemp) - buttomtextSize.Width);
+                                ckrc.Width = Math.Max(0, drawrRect.Width - tempSp * (cib.Temp1 - irlib.RectMinTemp) - buttomtextSize.Width);
                                 ckrc.X = ((drawrRect.X + tempSp * (cib.Temp1 - irlib.RectMinTemp)));
                                 break;
                             // Middle shades from Temp1 to Temp2, both truncated to whole pixels.
                             case EqualTempObj.EqualMode.Middle:  //区间
                                 double ax = (int)(tempSp * (cib.Temp1 - irlib.RectMinTemp));
                                 ckrc.X = ((drawrRect.X + (int)ax));
-                                ckrc.Width = (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp) - ax);
+                                ckrc.Width = Math.Max(0, (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp) - ax));
                                 break;
                             // MoreEqual shades from the plot's left edge up to Temp2.
                             case EqualTempObj.EqualMode.MoreEqual:   //大于等于
                                 ckrc.X = ((int)drawrRect.X);
-                                ckrc.Width = (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp));
+                                ckrc.Width = Math.Max(0, (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp)));
                                 break;
                         }
                         // Alpha 75 of 255 leaves the bars visible under the shading. The
@@ -225,12 +226,20 @@ namespace IRColorView
         //图像库
         public void setIRLibrary(IRImageView.IRPictureBoxLibrary pictureBoxLibrary)
         {
+            // 先移除上一个库的事件
+            if (irlib != null)
+            {
+                irlib.IrColorUpdata -= irLib_IrColorUpdata;
+                irlib.IrEqualTempUpdata -= irLib_IrEqualTempUpdata;
+                irlib.IrOpenEvent -= irLib_IrOpenEvent;
+                irlib.IrLevelSpanEvent -= irLib_IrLevelSpanEvent;
+            }
             this.irlib = pictureBoxLibrary.IRImageLibrary;
-            // Handlers are added without removing any earlier ones, so each call adds another set.
             irlib.IrColorUpdata += irLib_IrColorUpdata;
             irlib.IrEqualTempUpdata += irLib_IrEqualTempUpdata;
             irlib.IrOpenEvent += irLib_IrOpenEvent;
             irlib.IrLevelSpanEvent += irLib_IrLevelSpanEvent;
+            pictureBoxLibrary.onTempUnitEvent -= pictureBoxLibrary_onTempUnitEvent;
             pictureBoxLibrary.onTempUnitEvent += pictureBoxLibrary_onTempUnitEvent;
         }
         void pictureBoxLibrary_onTempUnitEvent(object sendr, IRImageView.TempType type)
