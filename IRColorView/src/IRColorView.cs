@@ -17,33 +17,33 @@ namespace IRColorView
     {
         private Popup _popup;
         private TextBlock _textBlock;
-        private float maxWidthH = 0;
+        private float maxLabelWidth = 0;
         /// <summary>
-        /// Share of the height above pandingButtom given to the plot; 1.0 uses all of it.
+        /// Share of the height above paddingBottom given to the plot; 1.0 uses all of it.
         /// </summary>
-        private float drawWidth = 1.0f;
+        private float drawHeightRatio = 1.0f;
         private int[,] colorList;
         private int drawCount = 8;
-        private System.Drawing.Rectangle drawrRect = new System.Drawing.Rectangle();
+        private System.Drawing.Rectangle drawRect = new System.Drawing.Rectangle();
         private List<ColorTextObj> textlist = new List<ColorTextObj>();
         public IrImageLibrary irlib;
-        private int pandingX = 2;
-        private int pandingButtom = 10;
+        private int paddingX = 2;
+        private int paddingBottom = 10;
 
-        private double drawspen;
+        private double countsPerPixel;
 
         private System.Windows.Media.SolidColorBrush textBrush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(0, 0, 0));
         private System.Windows.Media.Pen paint = new System.Windows.Media.Pen(new SolidColorBrush(System.Windows.Media.Color.FromRgb(80, 82, 86)), 1.0);
-        private System.Drawing.SizeF buttomtextSize;
+        private System.Drawing.SizeF bottomTextSize;
         private List<ColorRect> colorRectlist = new List<ColorRect>();
-        private moustPosstype moustPt = moustPosstype.none;
+        private mousePosType mousePos = mousePosType.none;
         private EqualTempObj selectEqobj = null;
-        private EqualTempObj moustDownEqobj = null;
-        private int rectLat = 5;
-        private double tempSp = 0;
-        private int moustDownX = 0;
+        private EqualTempObj mouseDownEqobj = null;
+        private int grabZone = 5;
+        private double pixelsPerDegree = 0;
+        private int mouseDownX = 0;
         private ColorRect RectTip = new ColorRect();
-        private ColorRect RectTemp = new ColorRect();
+        private ColorRect emptyRect = new ColorRect();
         private int mouseX = 0;
         private int mouseY = 0;
         private Dictionary<string, int> irTempColorStatistics = new Dictionary<string, int>();
@@ -52,7 +52,7 @@ namespace IRColorView
 
         int tempType;
 
-        private enum moustPosstype
+        private enum mousePosType
         {
             none, left, right, middle
         }
@@ -71,28 +71,28 @@ namespace IRColorView
         protected override Size ArrangeOverride(Size arrangeBounds)
         {
 
-            // Until a histogram exists, buttomtextSize stays zero, so the plot reaches the bottom
+            // Until a histogram exists, bottomTextSize stays zero, so the plot reaches the bottom
             // of the control.
             if (irlib != null && irlib.ColorStatisticsMaxNumber > 0)
             {
                 string rectMaxTempstr = IR_Tools.TempToString(irlib.RectMaxTemp, tempType);
-                buttomtextSize = MeasureTextWidth(rectMaxTempstr, this.FontSize, "Arial");
+                bottomTextSize = MeasureTextWidth(rectMaxTempstr, this.FontSize, "Arial");
             }
 
             int w = (int)arrangeBounds.Width;
-            int h = (int)((arrangeBounds.Height - pandingButtom) * drawWidth);
+            int h = (int)((arrangeBounds.Height - paddingBottom) * drawHeightRatio);
 
-            drawrRect.X = (int)(0);
+            drawRect.X = 0;
             // Leaves room below the plot for the temperature labels. Height 110 and label height
             // 16 give h = 100, Y = -6 and Bottom = 94. X goes back to 0 on every arrange, and
-            // updatacolor sets the left margin again.
-            drawrRect.Y = (int)arrangeBounds.Height - h - (int)buttomtextSize.Height;
-            drawrRect.Width = (int)w;
-            drawrRect.Height = h;
+            // updateColor sets the left margin again.
+            drawRect.Y = (int)arrangeBounds.Height - h - (int)bottomTextSize.Height;
+            drawRect.Width = w;
+            drawRect.Height = h;
 
             // Bands are rebuilt on every arrange, so a resize lays them out again.
             if (irlib != null && irlib.ColorStatisticsMaxNumber > 0)
-                updatacolor();
+                updateColor();
             return base.ArrangeOverride(arrangeBounds);
 
         }
@@ -103,8 +103,7 @@ namespace IRColorView
             // Aliased edges keep the 5 px bars and 1 px axis lines on whole pixels instead of
             // blurring them.
             this.SetValue(RenderOptions.EdgeModeProperty, EdgeMode.Aliased);
-            DrawingContext dc = drawingContext;
-            dc.DrawRectangle(this.Background, new System.Windows.Media.Pen(this.BorderBrush, (double)this.BorderThickness.Left), new Rect(new System.Windows.Size(this.ActualWidth, this.ActualHeight)));
+            drawingContext.DrawRectangle(this.Background, new System.Windows.Media.Pen(this.BorderBrush, this.BorderThickness.Left), new Rect(new System.Windows.Size(this.ActualWidth, this.ActualHeight)));
 
             if (irlib != null && irlib.ColorStatisticsMaxNumber > 0)
             {
@@ -112,16 +111,16 @@ namespace IRColorView
                 foreach (ColorTextObj c in textlist)
                 {
                     formattedText = new FormattedText(c.Text, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, new Typeface("Arial"), this.FontSize, this.Foreground);
-                    dc.DrawText(formattedText, c.point);
+                    drawingContext.DrawText(formattedText, c.point);
                 }
                 paint.Brush = this.Foreground;
                 // The axes sit 2 px left of the plot. The horizontal one ends where the maximum
                 // temperature label begins.
-                dc.DrawLine(paint, new Point(drawrRect.X - 2, drawrRect.Y + pandingButtom), new Point(drawrRect.X - 2, drawrRect.Bottom));
-                dc.DrawLine(paint, new Point(drawrRect.X - 2, drawrRect.Bottom), new Point(drawrRect.Right - buttomtextSize.Width, drawrRect.Bottom));
+                drawingContext.DrawLine(paint, new Point(drawRect.X - 2, drawRect.Y + paddingBottom), new Point(drawRect.X - 2, drawRect.Bottom));
+                drawingContext.DrawLine(paint, new Point(drawRect.X - 2, drawRect.Bottom), new Point(drawRect.Right - bottomTextSize.Width, drawRect.Bottom));
                 foreach (ColorRect cb in colorRectlist)
                 {
-                    dc.DrawRectangle(new System.Windows.Media.SolidColorBrush(cb.IrColor), paint, cb.IrColorRect);
+                    drawingContext.DrawRectangle(new System.Windows.Media.SolidColorBrush(cb.IrColor), paint, cb.IrColorRect);
                 }
             }
 
@@ -131,40 +130,40 @@ namespace IRColorView
             {
                 for (int i = 0; i < irlib.EqualTempObjCount; i++)
                 {
-                    EqualTempObj cib = irlib.GetEqualTempObj(i);
-                    if (cib.Enable)
+                    EqualTempObj eqobj = irlib.GetEqualTempObj(i);
+                    if (eqobj.Enable)
                     {
                         // Shading always spans from the control's top to the plot's bottom edge;
                         // only the horizontal extent depends on the mode. A threshold outside the
                         // level span gives width 0, as a Rect's width can't be negative.
-                        Rect ckrc = new Rect();
-                        ckrc.Y = 0;
-                        ckrc.Height = drawrRect.Bottom;
-                        switch (cib.Mode)
+                        Rect shadeRect = new Rect();
+                        shadeRect.Y = 0;
+                        shadeRect.Height = drawRect.Bottom;
+                        switch (eqobj.Mode)
                         {
                             // lestEqual shades from Temp1 to where the maximum temperature label
                             // begins.
                             case EqualTempObj.EqualMode.lestEqual://小于等于
-                                ckrc.Width = Math.Max(0, drawrRect.Width - tempSp * (cib.Temp1 - irlib.RectMinTemp) - buttomtextSize.Width);
-                                ckrc.X = ((drawrRect.X + tempSp * (cib.Temp1 - irlib.RectMinTemp)));
+                                shadeRect.Width = Math.Max(0, drawRect.Width - pixelsPerDegree * (eqobj.Temp1 - irlib.RectMinTemp) - bottomTextSize.Width);
+                                shadeRect.X = drawRect.X + pixelsPerDegree * (eqobj.Temp1 - irlib.RectMinTemp);
                                 break;
                             // Middle shades from Temp1 to Temp2, both truncated to whole pixels.
                             case EqualTempObj.EqualMode.Middle:  //区间
-                                double ax = (int)(tempSp * (cib.Temp1 - irlib.RectMinTemp));
-                                ckrc.X = ((drawrRect.X + (int)ax));
-                                ckrc.Width = Math.Max(0, (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp) - ax));
+                                double ax = (int)(pixelsPerDegree * (eqobj.Temp1 - irlib.RectMinTemp));
+                                shadeRect.X = drawRect.X + ax;
+                                shadeRect.Width = Math.Max(0, (int)(pixelsPerDegree * (eqobj.Temp2 - irlib.RectMinTemp) - ax));
                                 break;
                             // MoreEqual shades from the plot's left edge up to Temp2.
                             case EqualTempObj.EqualMode.MoreEqual:   //大于等于
-                                ckrc.X = ((int)drawrRect.X);
-                                ckrc.Width = Math.Max(0, (int)(tempSp * (cib.Temp2 - irlib.RectMinTemp)));
+                                shadeRect.X = drawRect.X;
+                                shadeRect.Width = Math.Max(0, (int)(pixelsPerDegree * (eqobj.Temp2 - irlib.RectMinTemp)));
                                 break;
                         }
                         // Alpha 75 of 255 leaves the bars visible under the shading. The
                         // isotherm's own alpha is not used.
                         byte alpha = 75;
-                        SolidColorBrush sBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(alpha, cib.Color.R, cib.Color.G, cib.Color.B));
-                        dc.DrawRectangle(sBrush, null, ckrc);
+                        SolidColorBrush sBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(alpha, eqobj.Color.R, eqobj.Color.G, eqobj.Color.B));
+                        drawingContext.DrawRectangle(sBrush, null, shadeRect);
                     }
                 }
             }
@@ -249,7 +248,7 @@ namespace IRColorView
 
             if (irlib != null)
             {
-                updatacolor();
+                updateColor();
             }
                
         }
@@ -257,18 +256,18 @@ namespace IRColorView
         void irLib_IrLevelSpanEvent(uint fileHandle, string fileName, float maxTemp, float minTemp)
         {
             if (irlib != null)
-                updatacolor();
+                updateColor();
         }
         //open IR
         void irLib_IrOpenEvent(uint fileHandle, string fileName)
         {
             if (irlib != null)
             {
-                updatacolor();
+                updateColor();
             }
         }
         //color update
-        private void updatacolor()
+        private void updateColor()
         {
             colorRectlist.Clear();
             this.textlist.Clear();
@@ -277,28 +276,28 @@ namespace IRColorView
             string minTxt = IR_Tools.TempToString(irlib.RectMinTemp, tempType);
             ColorTextObj maxText = new ColorTextObj();
             maxText.Text = maxTxt;
-            maxText.point = new Point((int)(drawrRect.Right - buttomtextSize.Width), drawrRect.Bottom);
+            maxText.point = new Point((int)(drawRect.Right - bottomTextSize.Width), drawRect.Bottom);
             this.textlist.Add(maxText);
             ColorTextObj minText = new ColorTextObj();
             minText.Text = minTxt;
-            minText.point = new Point(drawrRect.X, drawrRect.Bottom);
+            minText.point = new Point(drawRect.X, drawRect.Bottom);
             this.textlist.Add(minText);
 
 
-            double drawwidth = drawrRect.Width - buttomtextSize.Width;
+            double drawwidth = drawRect.Width - bottomTextSize.Width;
             double tempwidth = irlib.RectMaxTemp - irlib.RectMinTemp;
             // Pixels per degree, shared by TempToPoint and PointToTemp: 300 px over 20 to 50
             // degrees gives 10 px per degree. Equal max and min make this infinite rather than
             // throwing.
-            tempSp = drawwidth / tempwidth;
+            pixelsPerDegree = drawwidth / tempwidth;
 
-            int colorWidth = 2;
-            int colorW = 5;
-            int colorWc = colorW + colorWidth;
+            int colorGap = 2;
+            int colorWidth = 5;
+            int colorPitch = colorWidth + colorGap;
             // Bars are 5 px wide with a 2 px gap, a 7 px pitch. The count is fractional and the
             // loop runs while i < colorCount, so a partial band at the end is included: 300 px
             // gives 42.86, hence 43 bands.
-            double colorCount = drawwidth / colorWc;
+            double colorCount = drawwidth / colorPitch;
 
             irTempColorStatistics = irlib.AdTempList;
             for (int i = 0; i < colorCount; i++)
@@ -307,13 +306,13 @@ namespace IRColorView
 
                 // Band i covers pixels i*7 up to (i+1)*7 from the left edge. Its end temperature
                 // is the next band's start less 0.1, so adjacent bands never share a tenth.
-                float stem = this.PointToTemp((double)(drawrRect.Left + (i * colorWc)));
-                float endemp = this.PointToTemp((double)(drawrRect.Left + ((i + 1) * colorWc))) - 0.1f;
+                float startTemp = this.PointToTemp(drawRect.Left + i * colorPitch);
+                float endTemp = this.PointToTemp(drawRect.Left + (i + 1) * colorPitch) - 0.1f;
                 
                 // Counts are summed per tenth of a degree. t drifts as 0.1f accumulates, but
                 // ToString("F1") rounds it back. Keys only match if AdTempList uses the same
                 // one-decimal text in the current culture.
-                for (float t = stem; t <= endemp; t += 0.1f)
+                for (float t = startTemp; t <= endTemp; t += 0.1f)
                 {
                     if (irTempColorStatistics.ContainsKey(t.ToString("F1")))
                     {
@@ -322,15 +321,14 @@ namespace IRColorView
                 }
                 // colorList is only assigned in irLib_IrColorUpdata, so a palette event must have
                 // arrived before this runs.
-                int colorIndex = irlib.TempToColorIndex(stem);
+                int colorIndex = irlib.TempToColorIndex(startTemp);
                 int r = colorList[colorIndex, 0];
                 int g = colorList[colorIndex, 1];
                 int b = colorList[colorIndex, 2];
-                System.Windows.Media.Color ccl = System.Windows.Media.Color.FromArgb(255, (byte)r, (byte)g, (byte)b);
-                rect.IrColor = ccl;
+                rect.IrColor = System.Windows.Media.Color.FromArgb(255, (byte)r, (byte)g, (byte)b);
                 rect.irColorIndex = colorIndex;
-                rect.StartTemp = stem;
-                rect.EndTemp = endemp;
+                rect.StartTemp = startTemp;
+                rect.EndTemp = endTemp;
                 rect.No = i;
 
                 colorRectlist.Add(rect);
@@ -342,43 +340,43 @@ namespace IRColorView
                 int maxAd = (int)(colorRectlist.OrderBy(o => o.irADCount).Last().irADCount * 1.1f);
                 // Counts per pixel of bar height. maxAd is an int but the divisor is a double, so
                 // this is not integer division.
-                drawspen = maxAd / (drawrRect.Height - buttomtextSize.Height);
+                countsPerPixel = maxAd / (drawRect.Height - bottomTextSize.Height);
                 // The usable height is split into drawCount slots, with each count label at the
                 // middle of its slot and i = 0 at the bottom. With 160 px and 8 slots, ad is 20,
-                // and the lowest label sits 150 px below drawrRect.Y, marking 10 * drawspen
+                // and the lowest label sits 150 px below drawRect.Y, marking 10 * countsPerPixel
                 // counts.
-                double ad = ((drawrRect.Height - buttomtextSize.Height) * 1.0 / drawCount);
+                double ad = ((drawRect.Height - bottomTextSize.Height) * 1.0 / drawCount);
                 // The top label carries the largest value, so its width sets the left margin every
                 // label must fit in.
-                String max = String.Concat((int)(((ad * (drawCount - 1)) + (ad / 2)) * drawspen));
+                String max = String.Concat((int)(((ad * (drawCount - 1)) + (ad / 2)) * countsPerPixel));
                 System.Drawing.SizeF c = this.MeasureTextWidth(max, this.FontSize, "Arial");
-                this.maxWidthH = c.Width;
-                // The plot starts after the widest label plus pandingX on each side.
-                this.drawrRect.X = (int)(this.pandingX * 2 + maxWidthH);
+                this.maxLabelWidth = c.Width;
+                // The plot starts after the widest label plus paddingX on each side.
+                this.drawRect.X = (int)(this.paddingX * 2 + maxLabelWidth);
                 for (int i = 0; i < drawCount; i++)
                 {
                     ColorTextObj tobj = new ColorTextObj();
                     double tbtm = (ad * (drawCount - 1 - i)) + (ad / 2);
-                    tobj.Text = String.Concat((int)(((ad * i) + (ad / 2)) * drawspen));
+                    tobj.Text = String.Concat((int)(((ad * i) + (ad / 2)) * countsPerPixel));
                     System.Drawing.SizeF tc = this.MeasureTextWidth(tobj.Text, this.FontSize, "Arial");
                     // Labels are right-aligned against the plot's left edge. Labels that would
                     // start at or above the control's top are dropped.
-                    tobj.point = new Point(drawrRect.X - (int)tc.Width, ((int)(tbtm + drawrRect.Y)));
+                    tobj.point = new Point(drawRect.X - (int)tc.Width, ((int)(tbtm + drawRect.Y)));
                     if (tobj.point.Y > 0) this.textlist.Add(tobj);
                 }
 
                 for (int i = 0; i < colorCount; i++)
                 {
-                    // Pixels per count, the reciprocal of drawspen. Bars grow upward from
-                    // drawrRect's bottom edge.
-                    double h = (((drawrRect.Height - buttomtextSize.Height) * 1.0) / maxAd);
+                    // Pixels per count, the reciprocal of countsPerPixel. Bars grow upward from
+                    // drawRect's bottom edge.
+                    double h = (((drawRect.Height - bottomTextSize.Height) * 1.0) / maxAd);
                     // colorRectlist was filled in order of No, so this finds the band at index i.
                     ColorRect rect = colorRectlist.Find(o => o.No == i);
 
                     double he = (h * rect.irADCount);
-                    rect.IrColorRect = new Rect(drawrRect.X + (i * colorWc), 
-                        (int)(drawrRect.Top + drawrRect.Height - he),
-                        colorW,
+                    rect.IrColorRect = new Rect(drawRect.X + (i * colorPitch), 
+                        (int)(drawRect.Top + drawRect.Height - he),
+                        colorWidth,
                         (int)he);
                 }
             }
@@ -400,8 +398,7 @@ namespace IRColorView
                     int r = colorList[c.irColorIndex, 0];
                     int g = colorList[c.irColorIndex, 1];
                     int b = colorList[c.irColorIndex, 2];
-                    System.Windows.Media.Color ccl = System.Windows.Media.Color.FromRgb((byte)r, (byte)g, (byte)b);
-                    c.IrColor = ccl;
+                    c.IrColor = System.Windows.Media.Color.FromRgb((byte)r, (byte)g, (byte)b);
                 }
                 this.InvalidateVisual();
         }
@@ -416,8 +413,8 @@ namespace IRColorView
                 {
                     // The press position and a copy of the isotherm are kept, so a middle drag
                     // offsets from the state at press time instead of adding up per-move deltas.
-                    moustDownX = (int)e.GetPosition(this).X;
-                    moustDownEqobj = (EqualTempObj)selectEqobj.Clone();
+                    mouseDownX = (int)e.GetPosition(this).X;
+                    mouseDownEqobj = (EqualTempObj)selectEqobj.Clone();
                 }
             }
         }
@@ -435,17 +432,17 @@ namespace IRColorView
                 selectEqobj = null;
             }
         }
-        protected override void OnPreviewMouseMove(MouseEventArgs ee)
+        protected override void OnPreviewMouseMove(MouseEventArgs e)
         {
-            base.OnPreviewMouseMove(ee);
+            base.OnPreviewMouseMove(e);
             // The tooltip closes on every move and reopens only while the pointer rests.
             _popup.IsOpen = false;
 
-            Point ptmp = ee.GetPosition(this);
+            Point ptmp = e.GetPosition(this);
             // Drags and hover only react right of the plot's left edge and above its bottom edge.
-            if (irlib != null && ptmp.X > drawrRect.X && ptmp.Y < drawrRect.Bottom)
+            if (irlib != null && ptmp.X > drawRect.X && ptmp.Y < drawRect.Bottom)
             {
-                if (ee.LeftButton == MouseButtonState.Pressed)
+                if (e.LeftButton == MouseButtonState.Pressed)
                 {
                     if (selectEqobj != null)
                     {
@@ -458,28 +455,28 @@ namespace IRColorView
                                 selectEqobj.Temp2 = PointToTemp(ptmp.X);
                                 break;
                             case EqualTempObj.EqualMode.Middle:
-                                switch (moustPt)
+                                switch (mousePos)
                                 {
-                                    case moustPosstype.left:
+                                    case mousePosType.left:
                                         float t1 = PointToTemp(ptmp.X);
                                         // Each limit stays more than 0.1 degree from the other, so
                                         // a Middle range cannot collapse or invert.
                                         if (t1 < selectEqobj.Temp2 - 0.1)
                                             selectEqobj.Temp1 = t1;
                                         break;
-                                    case moustPosstype.right:
+                                    case mousePosType.right:
                                         float t2 = PointToTemp(ptmp.X);
                                         if (t2 > selectEqobj.Temp1 + 0.1)
                                             selectEqobj.Temp2 = t2;
                                         break;
-                                    case moustPosstype.middle:
-                                        float curmosetTem = PointToTemp(ptmp.X);
-                                        float mslDown = PointToTemp(moustDownX);
+                                    case mousePosType.middle:
+                                        float curMouseTemp = PointToTemp(ptmp.X);
+                                        float mouseDownTemp = PointToTemp(mouseDownX);
                                         // Both limits shift by the temperature change since the
                                         // press. Past either end, only the limit at that end is
                                         // pinned, and the other keeps its last value.
-                                        float tp1 = moustDownEqobj.Temp1 + (curmosetTem - mslDown);
-                                        float tp2 = moustDownEqobj.Temp2 + (curmosetTem - mslDown);
+                                        float tp1 = mouseDownEqobj.Temp1 + (curMouseTemp - mouseDownTemp);
+                                        float tp2 = mouseDownEqobj.Temp2 + (curMouseTemp - mouseDownTemp);
                                         if (tp1 < irlib.RectMinTemp)
                                         {
                                             selectEqobj.Temp1 = irlib.RectMinTemp;
@@ -508,7 +505,7 @@ namespace IRColorView
                     // tested.
                     for (int i = 0; i < irlib.EqualTempObjCount; i++)
                 {
-                        selectEqobj = this.possView(irlib.GetEqualTempObj(i), (int)ptmp.X);
+                        selectEqobj = this.hitTestEqualTemp(irlib.GetEqualTempObj(i), (int)ptmp.X);
                         if (selectEqobj != null)
                         {
                             break;
@@ -516,7 +513,7 @@ namespace IRColorView
                 }
                     if (selectEqobj == null)
                     {
-                        this.moustPt = moustPosstype.none;
+                        this.mousePos = mousePosType.none;
                         this.Cursor = System.Windows.Input.Cursors.Arrow;
                     }
 
@@ -529,10 +526,10 @@ namespace IRColorView
                         Point pt = new Point((int)ptmp.X, (int)ptmp.Y);
                         // The tooltip takes two resting events. The first finds the band under the
                         // pointer; the next opens the popup if the pointer is still inside it.
-                        // With no band hit, RectTip falls back to RectTemp's empty rectangle.
+                        // With no band hit, RectTip falls back to emptyRect.
                         if (!IsPointIn(RectTip.IrColorRect, pt))
                         {
-                            RectTip = RectTemp;
+                            RectTip = emptyRect;
                             foreach (ColorRect c in colorRectlist)
                             {
                                 if (IsPointIn(c.IrColorRect, pt))
@@ -562,22 +559,22 @@ namespace IRColorView
             }
         }
 
-        private EqualTempObj possView(EqualTempObj eqobj, int x)
+        private EqualTempObj hitTestEqualTemp(EqualTempObj eqobj, int x)
         {
             EqualTempObj rt = null;
             if (eqobj != null && eqobj.Enable)
             {
                 float p1 = this.TempToPoint(eqobj.Temp1);
                 float p2 = this.TempToPoint(eqobj.Temp2);
-                moustPt = moustPosstype.none;
+                mousePos = mousePosType.none;
                 switch (eqobj.Mode)
                 {
                     case EqualTempObj.EqualMode.lestEqual:
-                        // rectLat gives each limit a grab zone 5 px either side, edges included.
-                        if (x >= p1 - rectLat && x <= p1 + rectLat)
+                        // Each limit has a grab zone of grabZone px either side, edges included.
+                        if (x >= p1 - grabZone && x <= p1 + grabZone)
                         {
                             this.Cursor = Cursors.SizeWE;
-                            moustPt = moustPosstype.left;
+                            mousePos = mousePosType.left;
                             rt = eqobj;
                         }
                         else
@@ -586,11 +583,11 @@ namespace IRColorView
                         }
                         break;
                     case EqualTempObj.EqualMode.MoreEqual:
-                        if (x >= p2 - rectLat && x <= p2 + rectLat)
+                        if (x >= p2 - grabZone && x <= p2 + grabZone)
                         {
 
                             this.Cursor = Cursors.SizeWE;
-                            moustPt = moustPosstype.right;
+                            mousePos = mousePosType.right;
                             rt = eqobj;
                         }
                         else
@@ -601,23 +598,23 @@ namespace IRColorView
                     case EqualTempObj.EqualMode.Middle:
                         // The left limit is tested first, so when the two limits are within 10 px
                         // the left one is grabbed. Between the limits, the whole range is dragged.
-                        if (x >= p1 - rectLat && x <= p1 + rectLat)
+                        if (x >= p1 - grabZone && x <= p1 + grabZone)
                         {
                             this.Cursor = Cursors.SizeWE;
-                            moustPt = moustPosstype.left;
+                            mousePos = mousePosType.left;
                             rt = eqobj;
                         }
-                        else if (x >= p2 - rectLat && x <= p2 + rectLat)
+                        else if (x >= p2 - grabZone && x <= p2 + grabZone)
                         {
 
                             this.Cursor = Cursors.SizeWE;
-                            moustPt = moustPosstype.right;
+                            mousePos = mousePosType.right;
                             rt = eqobj;
                         }
                         else if (x >= p1 && x <= p2)
                         {
                             this.Cursor = Cursors.SizeAll;
-                            moustPt = moustPosstype.middle;
+                            mousePos = mousePosType.middle;
                             rt = eqobj;
                         }
                         else
@@ -640,30 +637,30 @@ namespace IRColorView
             // current culture, so the round trip keeps the same decimal separator. At or above
             // RectMaxTemp the result is RectMaxTemp rounded to one decimal; there is no lower
             // clamp.
-            float t = (float)(this.irlib.RectMinTemp + (1.0 / tempSp * (x - drawrRect.X)));
+            float t = (float)(this.irlib.RectMinTemp + (1.0 / pixelsPerDegree * (x - drawRect.X)));
 
 
-            string seatxt;
+            string text;
 
             if (t < irlib.RectMaxTemp)
             {
-                seatxt = (t + 0.05f).ToString("F1");
-                t = float.Parse(seatxt);
+                text = (t + 0.05f).ToString("F1");
+                t = float.Parse(text);
                 return t;
             }
             else
             {
-                seatxt = irlib.RectMaxTemp.ToString("F1");
-                t = float.Parse(seatxt);
+                text = irlib.RectMaxTemp.ToString("F1");
+                t = float.Parse(text);
                 return t;
             }
         }
 
         private float TempToPoint(float temp)
         {
-            // With RectMinTemp 20, tempSp 10 and drawrRect.X 40, 25 degrees maps to 90.
-            float p = (float)(tempSp * (temp - this.irlib.RectMinTemp));
-            return drawrRect.X + p;
+            // With RectMinTemp 20, pixelsPerDegree 10 and drawRect.X 40, 25 degrees maps to 90.
+            float p = (float)(pixelsPerDegree * (temp - this.irlib.RectMinTemp));
+            return drawRect.X + p;
         }
         public static bool IsPointIn(Rect rect, Point pt)
         {
@@ -681,7 +678,7 @@ namespace IRColorView
                                     text,
                                     CultureInfo.InvariantCulture,
                                     FlowDirection.LeftToRight,
-                                    new Typeface(fontFamily.ToString()),
+                                    new Typeface(fontFamily),
                                     fontSize,
                                     Brushes.Black);
             // 5 px is added to every measured width as spacing.
