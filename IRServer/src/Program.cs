@@ -20,11 +20,11 @@ namespace IRServer
             {
                 string optType = args[0];//操作类型
 
-                string inotherExt = "";//安装: 外部文件格式。实例:*.dll、*.shtml、*.abcd、abcd
+                string otherExt = "";//安装: 外部文件格式。实例:*.dll、*.shtml、*.abcd、abcd
                 if (args.Length > 1)
                 {
                     // "abcd", ".abcd" and "*.abcd" all become ".abcd".
-                    inotherExt = "." + args[1].Substring(args[1].LastIndexOf('.') + 1);
+                    otherExt = "." + args[1].Substring(args[1].LastIndexOf('.') + 1);
                 }
 
                 if (optType == "-insServer")
@@ -36,7 +36,7 @@ namespace IRServer
                     {
                         try
                         {
-                            if (!CreateFileAssociation(insServer(path1, true), inotherExt))
+                            if (!CreateFileAssociation(insServer(path1, true), otherExt))
                             {
                                 MessageBox.Show("Install Preview server error: file association failed");
                             }
@@ -68,7 +68,7 @@ namespace IRServer
                     {
                         try
                         {
-                            DeleteFileAssociation(insServer(path1, false), inotherExt);
+                            DeleteFileAssociation(insServer(path1, false), otherExt);
                         }
                         catch (Exception ex)
                         {
@@ -97,13 +97,13 @@ namespace IRServer
         /// registers or unregisters it. The server is returned so its association attributes can be
         /// read.
         /// </summary>
-        static ISharpShellServer insServer(string path, bool inster)
+        static ISharpShellServer insServer(string path, bool install)
         {
             var catalog = new AssemblyCatalog(Path.GetFullPath(path));
             var container = new CompositionContainer(catalog);
             var server = container.GetExport<ISharpShellServer>().Value;
 
-            if (inster)
+            if (install)
             {
                 ServerTools.initServer(server);
             }
@@ -126,11 +126,11 @@ namespace IRServer
             if (associations != null)
             {
                 var dir = new System.IO.DirectoryInfo(Application.StartupPath);
-                var dir2 = dir.Parent;
+                var parentDir = dir.Parent;
                 // Searches the parent of the startup folder for the main program. The first exe
                 // not on the skip list wins, so the file order decides which program gets the
                 // association.
-                var files = dir2.GetFiles("*.exe");
+                var files = parentDir.GetFiles("*.exe");
                 foreach (var file in files)
                 {
                     if (file.Name != "winUpDataIR.exe" &&

@@ -19,7 +19,7 @@ namespace IRServer
         {
             RegistrationType rt;
 
-            if (System.Environment.Is64BitOperatingSystem == true) //是64位操作系统
+            if (System.Environment.Is64BitOperatingSystem) //是64位操作系统
             {
                 rt = RegistrationType.OS64Bit;
             }
@@ -45,7 +45,7 @@ namespace IRServer
         {
             RegistrationType rt;
 
-            if (System.Environment.Is64BitOperatingSystem == true) //是64位操作系统
+            if (System.Environment.Is64BitOperatingSystem) //是64位操作系统
             {
                 rt = RegistrationType.OS64Bit;
             }
