@@ -170,7 +170,7 @@ namespace ButtonUser
         /// <summary>
         /// 返回控件在禁用状态下的笔刷
         /// </summary>
-        private Brush RetrunCancelBrush()
+        private Brush ReturnCancelBrush()
         {
             return new System.Drawing.SolidBrush
                 (
@@ -181,7 +181,7 @@ namespace ButtonUser
         /// <summary>
         /// 返回控件移进或按击的状态的笔刷
         /// </summary>
-        private Brush RetrunMoveBrush()
+        private Brush ReturnMoveBrush()
         {
             return new System.Drawing.SolidBrush(gradientColor);
         }
@@ -189,7 +189,7 @@ namespace ButtonUser
         /// <summary>
         /// 返回控件在各的背景笔刷
         /// </summary>
-        private Brush RetrunBrush()
+        private Brush ReturnBrush()
         {
             // The gradient spans the full ClientRectangle while only the inset rectangle is
             // filled, so the outer pixel rows of the white-to-GradientColor blend are never drawn.
@@ -207,7 +207,7 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseCancel(Graphics graphics)
         {
-           using (Brush brush = RetrunCancelBrush())
+           using (Brush brush = ReturnCancelBrush())
                graphics.FillRectangle(brush, ReturnRectangle());
             if (this.BackgroundImage != null)
             {
@@ -247,7 +247,7 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseLeave(Graphics graphics)
         {
-            using (Brush brush = RetrunBrush())
+            using (Brush brush = ReturnBrush())
                 graphics.FillRectangle(brush, ReturnRectangle());
             if (this.BackgroundImage != null)
             {
@@ -261,7 +261,7 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseEnter(Graphics graphics)
         {
-            using (Brush brush = RetrunMoveBrush())
+            using (Brush brush = ReturnMoveBrush())
                 graphics.FillRectangle(brush, ReturnRectangle());
             if (this.BackgroundImage != null)
             {
@@ -275,7 +275,7 @@ namespace ButtonUser
         /// </summary>
         private void DrawButton_mouseDown(Graphics graphics)
         {
-            using (Brush brush = RetrunCancelBrush())
+            using (Brush brush = ReturnCancelBrush())
                 graphics.FillRectangle(brush, ReturnRectangle());
             if (chickimage != null)
             {
@@ -312,7 +312,7 @@ namespace ButtonUser
                     Convert.ToInt16((Width - sizeF.Width) / 2),
                     Convert.ToInt16((Height - sizeF.Height) / 2 + 1)
                  );
-            System.Drawing.Point point1 = new Point
+            System.Drawing.Point shadowPoint = new Point
                 (
                     Convert.ToInt16((Width - sizeF.Width) / 2 + 1),
                     Convert.ToInt16((Height - sizeF.Height) / 2 + 2)
@@ -321,7 +321,7 @@ namespace ButtonUser
             // The shadow is drawn first, one pixel right and one down from the main text, so the
             // ForeColor text lands on top of it.
             using (Brush brush = new SolidBrush(Color.FromArgb(230,230,230)))
-                graphics.DrawString(this.Text, font, brush, point1);
+                graphics.DrawString(this.Text, font, brush, shadowPoint);
             using (Brush brush = new SolidBrush(this.ForeColor))
                 graphics.DrawString(this.Text, font, brush, point);
         }
