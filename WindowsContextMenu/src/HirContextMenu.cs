@@ -62,13 +62,13 @@ namespace WindowsFilePreviewLib
             // Two Parent steps go from the DLL file to the folder above its own, so C:\A\B\x.dll
             // gives C:\A\menulogo.png.
             string logo = di.Parent.Parent.FullName + @"\menulogo.png";
-            Image ximage = null;
+            Image logoImage = null;
 
             try
             {
                 // A missing logo yields null and the menu is still built without images; only read
                 // or decode errors reach the message box.
-                ximage = GetImage(logo);
+                logoImage = GetImage(logo);
             }
             catch (Exception ee)
             {
@@ -77,8 +77,8 @@ namespace WindowsFilePreviewLib
 
             // The config is read from the DLL's own folder, so C:\A\B\x.dll gives
             // C:\A\B\ContextMenuConfig.xml.
-            string g = path.Substring(0, path.LastIndexOf(@"\") + 1) + "ContextMenuConfig.xml";
-            System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(g);
+            string configPath = path.Substring(0, path.LastIndexOf(@"\") + 1) + "ContextMenuConfig.xml";
+            System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(configPath);
             // With no resolver, DTDs and external entities in the config are not fetched.
             xmlReader.XmlResolver = null;
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
@@ -96,7 +96,7 @@ namespace WindowsFilePreviewLib
             {
                 // Every child of the root must carry a "name" attribute; it becomes a top-level
                 // entry and is the only level that gets the logo.
-                ToolStripMenuItem ms = GetMenuItem(node.Attributes["name"].Value, ximage);
+                ToolStripMenuItem topItem = GetMenuItem(node.Attributes["name"].Value, logoImage);
                 int i = 0;
                 foreach (System.Xml.XmlNode cnode in node.ChildNodes)
                 {
@@ -106,11 +106,11 @@ namespace WindowsFilePreviewLib
                     // receives.
                     m.Name = node.Name + i;
                     m.Tag = i;
-                    m.Click += new EventHandler(this.menu11_Click);
-                    ms.DropDownItems.Add(m);
+                    m.Click += new EventHandler(this.menuItem_Click);
+                    topItem.DropDownItems.Add(m);
                     i++;
                 }
-                cmenu.Items.Add(ms);
+                cmenu.Items.Add(topItem);
             }
           
             xmlReader.Close();
@@ -134,39 +134,34 @@ namespace WindowsFilePreviewLib
             }
             // The file is copied into memory and closed at once, so the image does not keep the
             // file open.
-            FileStream stream1 = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
-            byte[] imgData1 = new byte[stream1.Length];
+            byte[] imgData = new byte[stream.Length];
 
-            stream1.Read(imgData1, 0, imgData1.Length);
+            stream.Read(imgData, 0, imgData.Length);
 
-            stream1.Close();
-            stream1.Dispose();
+            stream.Close();
+            stream.Dispose();
 
-            MemoryStream ms = new MemoryStream(imgData1);
-            if (ms != null)
-
+            MemoryStream ms = new MemoryStream(imgData);
+            // GDI+ needs the stream for the image's lifetime, so a copy is kept.
+            using (Image loaded = Image.FromStream(ms))
             {
-                // GDI+ needs the stream for the image's lifetime, so a copy is kept.
-                using (Image loaded = Image.FromStream(ms))
-                {
-                    image = new Bitmap(loaded);
-                }
-                ms.Close();
-                ms.Dispose();
-
+                image = new Bitmap(loaded);
             }
+            ms.Close();
+            ms.Dispose();
             return image;
 
         }
 
-        void menu11_Click(object sender, EventArgs e)
+        void menuItem_Click(object sender, EventArgs e)
         {
             string path = Assembly.GetExecutingAssembly().Location;
             DirectoryInfo di = new DirectoryInfo(path);
             // The tool is looked up in the same folder as the logo, two levels above the DLL.
-            string updataPath = di.Parent.Parent.FullName + @"\winUpDataIR.exe";
-            if (File.Exists(updataPath))
+            string toolPath = di.Parent.Parent.FullName + @"\winUpDataIR.exe";
+            if (File.Exists(toolPath))
             {
                 ToolStripMenuItem m = sender as ToolStripMenuItem;
                 // The arguments are the command, a space, then each path in quotes followed by
@@ -183,16 +178,16 @@ namespace WindowsFilePreviewLib
                         }
                         catch (Exception ex)
                         {
-                            MessageBox.Show(updataPath + @"错误：" + ex.Message);
+                            MessageBox.Show(toolPath + @"错误：" + ex.Message);
                         }
                     }
                     // The tool is started only when the selection list is not null.
-                    Process.Start(updataPath, args);
+                    Process.Start(toolPath, args);
                 }
             }
             else
             {
-                MessageBox.Show(@"Not found:" + updataPath);
+                MessageBox.Show(@"Not found:" + toolPath);
             }
 
 
@@ -201,13 +196,13 @@ namespace WindowsFilePreviewLib
 
         private ToolStripMenuItem GetMenuItem(string txt, Image imagebmp)
         {
-            ToolStripMenuItem rm = new ToolStripMenuItem();
+            ToolStripMenuItem item = new ToolStripMenuItem();
             if (imagebmp != null)
             {
-                rm.Image = imagebmp;
+                item.Image = imagebmp;
             }
-            rm.Text = txt;
-            return rm;
+            item.Text = txt;
+            return item;
         }
 
         private void CountLines()

@@ -48,7 +48,7 @@ namespace WindowsFilePreviewLib
                     Image img = Image.FromStream(ms);
 
                     //call our create method that will draw the thumbnail.
-                    Bitmap bmp = CreateThumbnailForText(img, width);
+                    Bitmap bmp = CreateThumbnailForImage(img, width);
 
                     // The image needs its stream until it is drawn.
                     img.Dispose();
@@ -72,19 +72,19 @@ namespace WindowsFilePreviewLib
         /// <summary>
         /// Creates the thumbnail by drawing the image scaled to the given width into a bitmap.
         /// </summary>
-        /// <param name="previewLines">The image to draw.</param>
+        /// <param name="image">The image to draw.</param>
         /// <param name="width">The width.</param>
         /// <returns>The prepared bitmap.</returns>
-        private Bitmap CreateThumbnailForText(Image previewLines, uint width)
+        private Bitmap CreateThumbnailForImage(Image image, uint width)
         {
 
             // Height is scaled by the same ratio as width, so proportions are kept. The 1.0d
             // forces floating-point division; for example, a 400x300 image at width 100 gives 300
             // * 0.25 = 75.
-            var scaleFactor = previewLines.Height * (width * 1.0d / previewLines.Width);
+            var height = image.Height * (width * 1.0d / image.Width);
             // The cast truncates, so 33.9 becomes 33. A result below 1 gives a zero height, which
             // makes the Bitmap constructor throw; the catch in GetThumbnailImage handles that.
-            var size = new Size((int)width, (int)scaleFactor);
+            var size = new Size((int)width, (int)height);
             // 32bpp ARGB keeps an alpha channel, so areas the drawing leaves untouched stay
             // transparent.
             var bitmap = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
@@ -95,7 +95,7 @@ namespace WindowsFilePreviewLib
 
                 // The image is stretched to fill the whole bitmap. Because the height was derived
                 // from the width ratio, this does not distort it.
-                graphics.DrawImage(previewLines, 0, 0, size.Width, size.Height);
+                graphics.DrawImage(image, 0, 0, size.Width, size.Height);
 
    
             }
