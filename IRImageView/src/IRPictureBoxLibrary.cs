@@ -75,8 +75,8 @@ namespace IRImageView
             if (mouseTemp == null) mouseTemp = new ShowTempObj();
             mouseTemp.MouseTemp = "";
             if (iRImage == null) return;
-            float x = (float)(((mousePoint.X - IrImageRect.Left) / IrImageRect.Width) * iRImageWith);
-            float y = (float)(((mousePoint.Y - IrImageRect.Top) / IrImageRect.Height) * irImageHight);
+            float x = (mousePoint.X - IrImageRect.Left) / IrImageRect.Width * iRImageWith;
+            float y = (mousePoint.Y - IrImageRect.Top) / IrImageRect.Height * irImageHight;
             if (x >= 0 && y >= 0 && x < iRImageWith && y < irImageHight)
                 mouseTemp.MouseTemp = IR_Tools.TempToString(irImageLibrary.GetPointTemp((int)x, (int)y), (int)tempUnit);
         }

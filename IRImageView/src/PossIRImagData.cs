@@ -17,12 +17,12 @@ namespace IRImageView
         protected List<IRPointToPointObj> irPointToPointList;
 
         protected IRDrawBaseObj selectobj;
-        private float mouthDownX;
-        private float mouthDownY;
+        private float mouseDownX;
+        private float mouseDownY;
 
-        private float TothDownX;
-        private float TothDownY;
-        private float mouthMoveLength;
+        private float screenDownX;
+        private float screenDownY;
+        private float mouseMoveLength;
 
         protected IRDrawBaseObj clickObj;
 
@@ -48,8 +48,8 @@ namespace IRImageView
         {
             // Recsize is scaled by iRImageWith / 80, so at an image width of 320 a default size of
             // 4 becomes 16. Re-adding an object that was already scaled multiplies it again.
-            float beilv = iRImageWith / 80f;
-            obj.Recsize = beilv * obj.Recsize;
+            float scale = iRImageWith / 80f;
+            obj.Recsize = scale * obj.Recsize;
 
             // keyid goes up on every call, even when the list is full and the object is not
             // stored. Keys are therefore unique per control but not contiguous, and Equals
@@ -80,7 +80,7 @@ namespace IRImageView
                     if (maxDrawObjLength <= 0 || irRectList.Count < maxDrawObjLength)
                         irRectList.Add((IRRectObj)obj);
                     if (obj.Index == 0)
-                        obj.setName(getRecteNameIndex());
+                        obj.setName(getRectNameIndex());
                     break;
                 case IRObjType.PointToPoint:
                     if (maxDrawObjLength <= 0 || irPointToPointList.Count < maxDrawObjLength)
@@ -101,16 +101,16 @@ namespace IRImageView
         private int getPointNameIndex()
         {
             int preIndex = 1;
-            List<int> allInedx = new List<int>();
+            List<int> allIndex = new List<int>();
             foreach (IRPointObj tagobj in irPoitList)
             {
-                allInedx.Add(tagobj.Index);
+                allIndex.Add(tagobj.Index);
             }
             // The loop runs at most Count times, and Count steps are enough to pass every used
             // index. With n distinct indexes, the answer is never above n+1.
-            foreach (int index in allInedx)
+            foreach (int index in allIndex)
             {
-                if (allInedx.Contains(preIndex))
+                if (allIndex.Contains(preIndex))
                     preIndex++;
                 else
                     break;
@@ -123,14 +123,14 @@ namespace IRImageView
         private int getLineNameIndex()
         {
             int preIndex = 1;
-            List<int> allInedx = new List<int>();
+            List<int> allIndex = new List<int>();
             foreach (IRLineObj tagobj in irLineList)
             {
-                allInedx.Add(tagobj.Index);
+                allIndex.Add(tagobj.Index);
             }
-            foreach (int index in allInedx)
+            foreach (int index in allIndex)
             {
-                if (allInedx.Contains(preIndex))
+                if (allIndex.Contains(preIndex))
                     preIndex++;
                 else
                     break;
@@ -140,17 +140,17 @@ namespace IRImageView
         /// <summary>
         /// Same gap search as getPointNameIndex, applied over rects.
         /// </summary>
-        private int getRecteNameIndex()
+        private int getRectNameIndex()
         {
             int preIndex = 1;
-            List<int> allInedx = new List<int>();
+            List<int> allIndex = new List<int>();
             foreach (IRRectObj tagobj in irRectList)
             {
-                allInedx.Add(tagobj.Index);
+                allIndex.Add(tagobj.Index);
             }
-            foreach (int index in allInedx)
+            foreach (int index in allIndex)
             {
-                if (allInedx.Contains(preIndex))
+                if (allIndex.Contains(preIndex))
                     preIndex++;
                 else
                     break;
@@ -163,14 +163,14 @@ namespace IRImageView
         private int getPointToPointNameIndex()
         {
             int preIndex = 1;
-            List<int> allInedx = new List<int>();
+            List<int> allIndex = new List<int>();
             foreach (IRPointToPointObj tagobj in irPointToPointList)
             {
-                allInedx.Add(tagobj.Index);
+                allIndex.Add(tagobj.Index);
             }
-            foreach (int index in allInedx)
+            foreach (int index in allIndex)
             {
-                if (allInedx.Contains(preIndex))
+                if (allIndex.Contains(preIndex))
                     preIndex++;
                 else
                     break;
@@ -268,8 +268,8 @@ namespace IRImageView
                 {
                     case IRObjType.Point:
                         IRPointObj selectpoint = (IRPointObj)selectobj;
-                        newx = (x - mouthDownX) + selectpoint.MouthDownx;
-                        newy = (y - mouthDownY) + selectpoint.MouthDowny;
+                        newx = (x - mouseDownX) + selectpoint.MouthDownx;
+                        newy = (y - mouseDownY) + selectpoint.MouthDowny;
                         // A point is clamped to 0..width and 0..height. The upper bound is
                         // inclusive here, unlike the arrow-key path, which stops at width-1.
                         if (newx < 0) newx = 0;
@@ -286,10 +286,10 @@ namespace IRImageView
                         switch (selectobj.PointRect)
                         {
                             case PointRect.Move: // 移动整个线段
-                                float startX = (x - mouthDownX) + selectLine.MouthDownStartX;
-                                float startY = (y - mouthDownY) + selectLine.MouthDownStartY;
-                                float endX = (x - mouthDownX) + selectLine.MouthDownEndX;
-                                float endY = (y - mouthDownY) + selectLine.MouthDownEndY;
+                                float startX = (x - mouseDownX) + selectLine.MouthDownStartX;
+                                float startY = (y - mouseDownY) + selectLine.MouthDownStartY;
+                                float endX = (x - mouseDownX) + selectLine.MouthDownEndX;
+                                float endY = (y - mouseDownY) + selectLine.MouthDownEndY;
                              
                                 // Both ends of the segment must stay inside the image, otherwise
                                 // the axis is left unchanged. X and Y are checked separately, so a
@@ -322,10 +322,10 @@ namespace IRImageView
                         switch (selectobj.PointRect)
                         {
                             case PointRect.Move:
-                                 float left = (x - mouthDownX) + selectRect.MouthDwonleft;
-                                float top = (y - mouthDownY) + selectRect.MouthDwontop;
-                                float right = (x - mouthDownX) + selectRect.MouthDwonright;
-                                float bottom = (y - mouthDownY) + selectRect.MouthDwonbottom;
+                                 float left = (x - mouseDownX) + selectRect.MouthDwonleft;
+                                float top = (y - mouseDownY) + selectRect.MouthDwontop;
+                                float right = (x - mouseDownX) + selectRect.MouthDwonright;
+                                float bottom = (y - mouseDownY) + selectRect.MouthDwonbottom;
                                
                                     if (left >= 0 && right <= iRImageWith && right >= 0 && left <= iRImageWith)
                                     {
@@ -378,10 +378,10 @@ namespace IRImageView
                         switch (selectobj.PointRect)
                         {
                             case PointRect.Move: // 移动整个线段
-                                float startX2 = (x - mouthDownX) + selectPointToPoint.MouthDownStartX;
-                                float startY2 = (y - mouthDownY) + selectPointToPoint.MouthDownStartY;
-                                float endX2 = (x - mouthDownX) + selectPointToPoint.MouthDownEndX;
-                                float endY2 = (y - mouthDownY) + selectPointToPoint.MouthDownEndY;
+                                float startX2 = (x - mouseDownX) + selectPointToPoint.MouthDownStartX;
+                                float startY2 = (y - mouseDownY) + selectPointToPoint.MouthDownStartY;
+                                float endX2 = (x - mouseDownX) + selectPointToPoint.MouthDownEndX;
+                                float endY2 = (y - mouseDownY) + selectPointToPoint.MouthDownEndY;
                                 // Writes every move step to the console.
                                 Console.WriteLine("==>" + startX2 + "," + endX2);
                                 if (startX2 >= 0 && endX2 <= iRImageWith && endX2 >= 0 && startX2 <= iRImageWith)
@@ -419,7 +419,6 @@ namespace IRImageView
             // and point pairs. A locked hit is kept only as a fallback. The first locked point or
             // line found wins, except that a locked rect lying strictly inside the earlier locked
             // rect replaces it.
-            IRDrawBaseObj tagobj = null;
             IRDrawBaseObj locktag = null;
             if (showIrObjType == IRObjShowType.All || showIrObjType == IRObjShowType.Point)
             {
@@ -432,8 +431,7 @@ namespace IRImageView
                         {
                             if (!obj.Islock)
                             {
-                                tagobj = obj;
-                                return tagobj;
+                                return obj;
                             }
                             else
                             {
@@ -451,8 +449,7 @@ namespace IRImageView
                     {
                         if (!obj.Islock)
                         {
-                            tagobj = obj;
-                            return tagobj;
+                            return obj;
                         }
                         else
                         {
@@ -470,8 +467,7 @@ namespace IRImageView
                     {
                         if (!obj.Islock)
                         {
-                            tagobj = obj;
-                            return tagobj;
+                            return obj;
                         }
                         else
                         {
@@ -500,8 +496,7 @@ namespace IRImageView
                     {
                         if (!obj.Islock)
                         {
-                            tagobj = obj;
-                            return tagobj;
+                            return obj;
                         }
                         else
                         {
@@ -574,8 +569,8 @@ namespace IRImageView
                 {
                     // Maps control coordinates into image pixels. With IrImageRect.Left 100 and
                     // Width 640 on a 320-wide image, e.X 420 gives (320/640)*320 = 160.
-                    float MousePointX = (float)(((e.X - IrImageRect.Left) / IrImageRect.Width) * iRImageWith);
-                    float MousePointY = (float)(((e.Y - IrImageRect.Top) / IrImageRect.Height) * irImageHight);
+                    float MousePointX = (e.X - IrImageRect.Left) / IrImageRect.Width * iRImageWith;
+                    float MousePointY = (e.Y - IrImageRect.Top) / IrImageRect.Height * irImageHight;
                     // Hover hit-testing uses truncated coordinates, while clicks use the exact
                     // floats.
                     selectobj = containsObj((int)MousePointX, (int)MousePointY);
@@ -605,9 +600,7 @@ namespace IRImageView
                         this.Cursor = Cursors.SizeAll;
                         break;
                     case IRObjType.Line:
-                        IRLineObj line = (IRLineObj)obj;
-                        PointRect lineobjPointRect1 = line.PointRect;
-                        switch (lineobjPointRect1)
+                        switch (obj.PointRect)
                         {
                             case PointRect.Move:
                                 this.Cursor = Cursors.SizeAll;
@@ -619,8 +612,7 @@ namespace IRImageView
                         }
                         break;
                     case IRObjType.Rect:
-                        IRRectObj rect = (IRRectObj)obj;
-                        switch (rect.PointRect)
+                        switch (obj.PointRect)
                         {
                             case PointRect.Point1:
                             case PointRect.Point4:
@@ -644,10 +636,7 @@ namespace IRImageView
                         }
                         break;
                     case IRObjType.PointToPoint:
-                        IRPointToPointObj linep = (IRPointToPointObj)obj;
-
-                        PointRect lineobjPointRect = linep.PointRect;
-                        switch (lineobjPointRect)
+                        switch (obj.PointRect)
                         {
                             case PointRect.Move:
                                 this.Cursor = Cursors.SizeAll;
@@ -667,10 +656,8 @@ namespace IRImageView
         {
             if (e.Button == MouseButtons.Left)
             {
-                RectangleF newreca = IrImageRect;
-
-                float MousePointX = (float)((e.X - newreca.Left) / newreca.Width) * iRImageWith;
-                float MousePointY = (float)((e.Y - newreca.Top) / newreca.Height) * irImageHight;
+                float MousePointX = (e.X - IrImageRect.Left) / IrImageRect.Width * iRImageWith;
+                float MousePointY = (e.Y - IrImageRect.Top) / IrImageRect.Height * irImageHight;
                 switch (type)
                 {
                     case MouseType.Down:
@@ -678,9 +665,9 @@ namespace IRImageView
                         // exclusive, so the image edge pixel counts as outside.
                         if (MousePointX >= 0 && MousePointX < iRImageWith && MousePointY >= 0 && MousePointY < irImageHight)
                         {
-                            mouthMoveLength = 0;
-                            TothDownX = e.X;
-                            TothDownY = e.Y;
+                            mouseMoveLength = 0;
+                            screenDownX = e.X;
+                            screenDownY = e.Y;
                             switch (mDrawmode)
                             {
                                 case IRObjType.None:
@@ -696,58 +683,58 @@ namespace IRImageView
                                     {
                                         clickObj = selectobj;
                                         onClickObj(selectobj);
-                                        mouthDownX = MousePointX;
-                                        mouthDownY = MousePointY;
+                                        mouseDownX = MousePointX;
+                                        mouseDownY = MousePointY;
                                     }
                                     break;
                                 case IRObjType.Point:// 添加手动绘制图形
-                                    IRPointObj tag = new IRPointObj();
-                                    tag.setPoint(MousePointX, MousePointY);
-                                    selectobj = tag;
+                                    IRPointObj point = new IRPointObj();
+                                    point.setPoint(MousePointX, MousePointY);
+                                    selectobj = point;
                                     // A drag delta measured from zero makes the drag move a new
                                     // object by the absolute mouse position, not relative to the
                                     // press point.
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
-                                    clickObj = tag;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
+                                    clickObj = point;
                                     updataObj = true;
-                                    AddDrawObj(tag);
+                                    AddDrawObj(point);
                                     this.Invalidate();
                                     break;
                                 case IRObjType.Line:// 添加手动绘制图形
-                                    IRLineObj Line = new IRLineObj();
+                                    IRLineObj line = new IRLineObj();
                                     // New lines, rects and point pairs start 10 image pixels long
                                     // from the press point. They can extend past the image edge at
                                     // that moment.
-                                    Line.setLine(MousePointX, MousePointY, MousePointX + 10, MousePointY + 10);
-                                    selectobj = Line;
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
-                                    clickObj = Line;
+                                    line.setLine(MousePointX, MousePointY, MousePointX + 10, MousePointY + 10);
+                                    selectobj = line;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
+                                    clickObj = line;
                                     updataObj = true;
-                                    AddDrawObj(Line);
+                                    AddDrawObj(line);
                                     this.Invalidate();
                                     break;
                                 case IRObjType.Rect:// 添加手动绘制图形
                                     IRRectObj rect = new IRRectObj();
                                     rect.setRect(MousePointX, MousePointY, MousePointX + 10, MousePointY + 10);
                                     selectobj = rect;
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
                                     clickObj = rect;
                                     updataObj = true;
                                     AddDrawObj(rect);
                                     this.Invalidate();
                                     break;
                                 case IRObjType.PointToPoint:// 添加手动绘制图形
-                                    IRPointToPointObj Linep = new IRPointToPointObj();
-                                    Linep.setLine(MousePointX, MousePointY, MousePointX + 10, MousePointY + 10);
-                                    selectobj = Linep;
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
-                                    clickObj = Linep;
+                                    IRPointToPointObj pointToPoint = new IRPointToPointObj();
+                                    pointToPoint.setLine(MousePointX, MousePointY, MousePointX + 10, MousePointY + 10);
+                                    selectobj = pointToPoint;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
+                                    clickObj = pointToPoint;
                                     updataObj = true;
-                                    AddDrawObj(Linep);
+                                    AddDrawObj(pointToPoint);
                                     this.Invalidate();
                                     break;
 
@@ -770,17 +757,17 @@ namespace IRImageView
 
                         if (selectobj != null)
                         {
-                            // mouthMoveLength tracks the largest single-axis screen distance from
+                            // mouseMoveLength tracks the largest single-axis screen distance from
                             // the press. Nothing in this file reads it.
-                            float temx = Math.Abs((e.X - TothDownX));
-                            float temy = Math.Abs((e.Y - TothDownY));
-                            if (temx > temy && temx > mouthMoveLength)
+                            float temx = Math.Abs((e.X - screenDownX));
+                            float temy = Math.Abs((e.Y - screenDownY));
+                            if (temx > temy && temx > mouseMoveLength)
                             {
-                                mouthMoveLength = temx;
+                                mouseMoveLength = temx;
                             }
-                            else if (temy > mouthMoveLength)
+                            else if (temy > mouseMoveLength)
                             {
-                                mouthMoveLength = temy;
+                                mouseMoveLength = temy;
                             }
                         }
                         possSelectObj(MousePointX, MousePointY);
@@ -923,29 +910,29 @@ namespace IRImageView
                 switch (clickObj.Type)
                 {
                     case IRObjType.Point:
-                        IRPointObj tag = (IRPointObj)clickObj;
-                        tag.PointX += x;
-                        tag.PointY += y;
+                        IRPointObj point = (IRPointObj)clickObj;
+                        point.PointX += x;
+                        point.PointY += y;
 
-                        if (tag.PointX < 0) tag.PointX = 0;
-                        if (tag.PointY < 0) tag.PointY = 0;
+                        if (point.PointX < 0) point.PointX = 0;
+                        if (point.PointY < 0) point.PointY = 0;
                         // Arrow keys keep a point within 0..width-1, which is stricter than the
                         // mouse drag.
-                        if (tag.PointX >= iRImageWith) tag.PointX = iRImageWith - 1;
-                        if (tag.PointY >= irImageHight) tag.PointY = irImageHight - 1;
+                        if (point.PointX >= iRImageWith) point.PointX = iRImageWith - 1;
+                        if (point.PointY >= irImageHight) point.PointY = irImageHight - 1;
                         break;
                     case IRObjType.Line:
-                        IRLineObj Line = (IRLineObj)clickObj;
+                        IRLineObj line = (IRLineObj)clickObj;
                         // Moves only if every coordinate stays at 0 or above. X must stay below
                         // the width for the end and at most the width for the start, and Y at most
                         // the height. Otherwise the object stays in place.
-                        if (Line.StartX + x >= 0 && Line.EndX + x >= 0 && Line.StartY + y >= 0 && Line.EndY + y >= 0
-                            && Line.StartX + x <= iRImageWith && Line.EndX + x < iRImageWith && Line.EndY + y <= irImageHight && Line.StartY + y <= irImageHight)
+                        if (line.StartX + x >= 0 && line.EndX + x >= 0 && line.StartY + y >= 0 && line.EndY + y >= 0
+                            && line.StartX + x <= iRImageWith && line.EndX + x < iRImageWith && line.EndY + y <= irImageHight && line.StartY + y <= irImageHight)
                         {
-                            Line.StartX += x;
-                            Line.StartY += y;
-                            Line.EndX += x;
-                            Line.EndY += y;
+                            line.StartX += x;
+                            line.StartY += y;
+                            line.EndX += x;
+                            line.EndY += y;
                         }
                         break;
                     case IRObjType.Rect:
@@ -964,14 +951,14 @@ namespace IRImageView
                         }
                         break;
                     case IRObjType.PointToPoint:
-                        IRPointToPointObj Linep = (IRPointToPointObj)clickObj;
-                        if (Linep.StartX + x >= 0 && Linep.EndX + x >= 0 && Linep.StartY + y >= 0 && Linep.EndY + y >= 0
-                            && Linep.StartX + x <= iRImageWith && Linep.EndX + x < iRImageWith && Linep.EndY + y <= irImageHight && Linep.StartY + y <= irImageHight)
+                        IRPointToPointObj pointToPoint = (IRPointToPointObj)clickObj;
+                        if (pointToPoint.StartX + x >= 0 && pointToPoint.EndX + x >= 0 && pointToPoint.StartY + y >= 0 && pointToPoint.EndY + y >= 0
+                            && pointToPoint.StartX + x <= iRImageWith && pointToPoint.EndX + x < iRImageWith && pointToPoint.EndY + y <= irImageHight && pointToPoint.StartY + y <= irImageHight)
                         {
-                            Linep.StartX += x;
-                            Linep.StartY += y;
-                            Linep.EndX += x;
-                            Linep.EndY += y;
+                            pointToPoint.StartX += x;
+                            pointToPoint.StartY += y;
+                            pointToPoint.EndX += x;
+                            pointToPoint.EndY += y;
                         }
                         break;
                 }
